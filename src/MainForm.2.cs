@@ -191,14 +191,14 @@ namespace CoursePlayer
                     if (this_node_data.Type != "piclist")
                     {
                         localFilePath = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + this_node_data.File;
-                        if (!IsPathUnderCoursesFolder(localFilePath))
+                        if (!IsUnderCoursesFolder(localFilePath))
                             continue;
                     }
                     else
                     {
                         string fileName = System.IO.Path.GetFileName(url);
                         localFilePath = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + this_node_data.File + "/" + fileName;
-                        if (!IsPathUnderCoursesFolder(localFilePath))
+                        if (!IsUnderCoursesFolder(localFilePath))
                             continue;
 
                         string localFolder = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + this_node_data.File;
@@ -332,13 +332,13 @@ namespace CoursePlayer
             string localFolder = "";
             if (nd.Type != "piclist")
             {
-                localFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "\\Courses\\" + File);
+                localFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + File);
             }
             else
             {
-                localFolder = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "\\Courses\\" + File;
+                localFolder = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + File;
             }
-            if (!IsPathUnderCoursesFolder(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "\\Courses\\" + File))
+            if (!IsUnderCoursesFolder(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + File))
             {
                 MessageBox.Show(GlobalResource.GetString("下载文件时出错：") + File);
                 return;
@@ -362,7 +362,7 @@ namespace CoursePlayer
                 client.DownloadFileCompleted += DownloadCompletedCallback;
 
                 string path = localFolder + "/" + System.IO.Path.GetFileName(url);
-                if (!IsPathUnderCoursesFolder(path))
+                if (!IsUnderCoursesFolder(path))
                     continue;
 
                 try
@@ -450,7 +450,7 @@ namespace CoursePlayer
 
         private String GetTempFileFullPath(string fileName)
         {
-            fileName = fileName.Replace('/', System.IO.Path.DirectorySeparatorChar);
+            fileName = fileName.Replace('/', System.IO.Path.DirectorySeparatorChar).Replace('\\', System.IO.Path.DirectorySeparatorChar);
             string md5OfFileName = ToolFunctions.CalculateMD5(fileName);
             string fileNameExt = System.IO.Path.GetExtension(fileName);
 
@@ -458,7 +458,7 @@ namespace CoursePlayer
 
             string tempFolder = AppTempFolder;
 
-            return tempFolder + "\\" + md5OfFileName + "_decrypt" + ext;
+            return System.IO.Path.Combine(tempFolder, md5OfFileName + "_decrypt" + ext);
         }
 
         private String GetTempFileFullPath1(string fileName)
@@ -682,7 +682,7 @@ namespace CoursePlayer
 
         private void 启动蜜小蜂讲堂ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            startBeeClassSystem();
+            startNormeRoSystem();
         }
 
         private void 启动蜂堡云盘ToolStripMenuItem_Click(object sender, EventArgs e)

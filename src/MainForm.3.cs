@@ -45,13 +45,13 @@ namespace CoursePlayer
                             treeView1.Visible = true;
                         }
                         ));
-                        if (_serverFileToDownload.Equals("http://studygame-downloads.example/gameDownload/studygame.zip"))
+                        if (_serverFileToDownload.Equals("http://study-app.example/gameDownload/thinking_platform.zip"))
                         {
                             MessageBox.Show(GlobalResource.GetString("文件下载成功！解压缩之后无需安装，直接双击目录下的'蜂堡未来思维.exe'文件，即可运行。"), GlobalResource.GetString("下载完成"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
-                        else if (_serverFileToDownload.Equals("http://installers.example/course_platform_installer_zh.zip")
-                            || _serverFileToDownload.Equals("http://installers.example/course_platform_installer_en.zip")
-                            || _serverFileToDownload.Equals("http://installers.example/course_platform_installer_jp.zip"))
+                        else if (_serverFileToDownload.Equals("http://course-files.example/course_platform_installer_cn.zip")
+                            || _serverFileToDownload.Equals("http://course-files.example/course_platform_installer_en.zip")
+                            || _serverFileToDownload.Equals("http://course-files.example/course_platform_installer_jp.zip"))
                         {
                             MessageBox.Show(GlobalResource.GetString("文件下载成功！解压缩后双击目录下的‘蜂堡课程平台安装程序.exe’文件即可完成安装！注意安装时请选择既有安装目录，否则已下载的课件将需要重新下载。"), GlobalResource.GetString("下载完成"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                             Application.Exit();
@@ -105,7 +105,7 @@ namespace CoursePlayer
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
             InitializeDesktop(false, false, false, false, false, false);
-            setBeeclassVisibleStatus();
+            setNormeroVisibleStatus();
 
             if (tabControl1.SelectedTab.Name == "tabPage1")
             {

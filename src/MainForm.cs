@@ -196,9 +196,9 @@ namespace CoursePlayer
                 return;
             }
 
-            MyBeeclassCourseFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Courses", "BEECLASS" + COSNUM.ToString());
+            MyNormeroCourseFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Courses", "BEECLASS" + COSNUM.ToString());
             try {
-                if (!Directory.Exists(MyBeeclassCourseFolder)) { Directory.CreateDirectory(MyBeeclassCourseFolder); }
+                if (!Directory.Exists(MyNormeroCourseFolder)) { Directory.CreateDirectory(MyNormeroCourseFolder); }
             }
             catch (Exception) { }
 
@@ -236,7 +236,7 @@ namespace CoursePlayer
             Icon mainFormIcon = Icon.FromHandle(CoursePlayer.Properties.Resources._16_kaeru.GetHicon());
             this.Icon = mainFormIcon;
 
-            setBeeclassVisibleStatus();
+            setNormeroVisibleStatus();
             if (GlobalResource.IsGlobalVersion())
             {
                 this.学习卡管理ToolStripMenuItem.Visible = false;
@@ -663,7 +663,7 @@ namespace CoursePlayer
             this.webBrowser1.Visible = false;
         }
 
-        private void InitializeDesktop(Boolean showVideo, Boolean showPdf, Boolean showPicList, Boolean showPic, Boolean showTextBox, Boolean showHtml)
+        private void InitializeDesktop(Boolean showVideo, Boolean showPdf = false, Boolean showPicList = false, Boolean showPic = false, Boolean showTextBox = false, Boolean showHtml = false)
         {
             if (this.pictureBox1.Image != null)
             {

@@ -137,9 +137,9 @@ namespace CoursePlayer
 					}
 					List<Media> medialist = new List<Media>();
 					
-					JArray media = course_content["media"].Value<JArray>();
+					JArray mediaArray = course_content["media"].Value<JArray>();
 					
-					foreach (JToken jt in media)
+					foreach (JToken jt in mediaArray)
 					{
 						JObject content = (JObject)jt;
 						string media_title = content["title"].Value<string>();

@@ -271,7 +271,7 @@ namespace CoursePlayer
                         // covered by opaque images.
                         iTextSharp.text.pdf.PdfContentByte content = stamper.GetUnderContent(pageIndex);
 
-                        iTextSharp.text.Font font = new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 30f, iTextSharp.text.Font.BOLD, new iTextSharp.text.BaseColor(220, 220, 220));
+                        iTextSharp.text.Font font = new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 30f, iTextSharp.text.Font.BOLD, new iTextSharp.text.BaseColor(220, 220, 220));
                         iTextSharp.text.Phrase phrase = new iTextSharp.text.Phrase(stringWaterMark, font);
 
                         // Centred at mid-page and turned 45 degrees, giving a diagonal mark.
