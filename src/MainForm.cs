@@ -111,6 +111,13 @@ namespace CoursePlayer
         {
             InitializeComponent();
 
+            ChromiumWebBrowser browser = new ChromiumWebBrowser();
+            browser.DownloadHandler = new DownloadHandler(this);
+            browser.AddressChanged += Browser_AddressChanged;
+            browser.LoadingStateChanged += Browser_LoadingStateChanged;
+            browser.Dock = DockStyle.Fill;
+            this.webBrowser1.Controls.Add(browser);
+
             lblProgress.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             textBox1.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 30F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             treeView1.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
