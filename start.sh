@@ -11,8 +11,15 @@ cert-sync --user --quiet "$certs/ca.crt"
 port=${COURSEPLAYER_PROXY_PORT:-8899}
 python3 "$root/stubs/server/server.py" --port "$port" --certs "$certs" &
 server=$!
-trap 'kill $server' EXIT
+trap 'kill $server ${xvfb:-}' EXIT
+if [ -z "${DISPLAY:-}" ]; then
+    n=90; while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done
+    Xvfb :$n -screen 0 1280x1024x24 & xvfb=$!
+    export DISPLAY=:$n
+fi
 sleep 1
 export http_proxy=http://127.0.0.1:$port https_proxy=http://127.0.0.1:$port MONO_IOMAP=all
 cd "$out"
-if [ -n "${DISPLAY:-}" ]; then mono CoursePlayer.exe; else xvfb-run -a -s "-screen 0 1280x1024x24" mono CoursePlayer.exe; fi
+mono CoursePlayer.exe
+# the settings tab restarts the program in a new process: serve it until it ends too
+while pgrep -f "CoursePlayer\.exe" >/dev/null; do sleep 1; done
