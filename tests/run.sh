@@ -16,5 +16,7 @@ server=$!
 trap 'kill $server' EXIT
 export http_proxy=http://127.0.0.1:$port https_proxy=http://127.0.0.1:$port MONO_IOMAP=all
 export PATH="$out:$PATH" XDG_OPEN_LOG="$HOME/xdg-open.log"
+# the runner is copied beside the tests: in-process, the program's own folder is the runner's
+cp -n "$(dirname "$runner")"/xunit.* "$out"/
 cd "$out"
-xvfb-run -a -s "-screen 0 1280x1024x24" mono --debug "$runner" CoursePlayer.Tests.exe -noshadow -appdomains denied -parallel none "$@"
+xvfb-run -a -s "-screen 0 1280x1024x24" mono --debug xunit.console.exe CoursePlayer.Tests.exe -noshadow -appdomains denied -parallel none "$@"

@@ -24,6 +24,7 @@ namespace CoursePlayer.Tests
         public DialogResult MessageAnswer = DialogResult.OK;
         private readonly HashSet<Form> answered = new HashSet<Form>();
         private Form host;
+        private volatile bool disposed;  // ends the UI thread: Mono's X11 driver breaks when old UI threads keep running
 
         public App()
         {
@@ -38,7 +39,13 @@ namespace CoursePlayer.Tests
                 timer.Tick += Answer;
                 timer.Start();
                 ready.Set();
-                Application.Run();
+                while (!disposed)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                timer.Dispose();
+                host.Dispose();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
@@ -103,13 +110,14 @@ namespace CoursePlayer.Tests
 
         public void Dispose()
         {
-            Assert.Empty(Errors);
             Do(() =>
             {
                 MainForm.notifyIcon?.Dispose();
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != host).ToList())
                     form.Dispose();
+                disposed = true;
             });
+            Assert.Empty(Errors);
         }
 
         /// <summary>Shows the main window as Program.Main does; the login dialog is answered with the account of
@@ -178,9 +186,11 @@ namespace CoursePlayer.Tests
             };
             using (Process process = Process.Start(info))
             {
-                string error = process.StandardError.ReadToEnd();
-                Assert.True(process.WaitForExit(seconds * 1000), method + " did not end");
-                Assert.True(process.ExitCode == 0, method + ": " + error);
+                System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+                bool ended = process.WaitForExit(seconds * 1000);
+                if (!ended) process.Kill();
+                Assert.True(ended, method + " did not end");
+                Assert.True(process.ExitCode == 0, method + ": " + error.Result);
             }
         }
     }
