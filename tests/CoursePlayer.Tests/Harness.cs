@@ -176,6 +176,22 @@ namespace CoursePlayer.Tests
             }
         }
 
+        /// <summary>Runs with language.xml beside the program set as given, and puts the file back afterwards.</summary>
+        public static void WithSettings(string language, string verification, Action run)
+        {
+            string file = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "language.xml");
+            string saved = File.ReadAllText(file);
+            try
+            {
+                File.WriteAllText(file, "<LangSettings><CurrentLanguage>" + language + "</CurrentLanguage><Verification>" + verification + "</Verification></LangSettings>");
+                run();
+            }
+            finally
+            {
+                File.WriteAllText(file, saved);
+            }
+        }
+
         public static void Run(Type type, string method, int seconds = 120)
         {
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + typeof(Isolated).Assembly.Location + "\" " + type.FullName + " " + method)

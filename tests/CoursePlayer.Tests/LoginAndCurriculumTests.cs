@@ -62,7 +62,7 @@ namespace CoursePlayer.Tests
         public void J3_LoginByCmsAndVelravoAsLanguageXmlSelects()
         {
             foreach (string method in new[] { "cms", "velravo" })
-                WithSettings("Chinese", method, () => Isolated.Run(typeof(LoginAndCurriculumTests), nameof(LogInByConfiguredMethod)));
+                Isolated.WithSettings("Chinese", method, () => Isolated.Run(typeof(LoginAndCurriculumTests), nameof(LogInByConfiguredMethod)));
         }
 
         public static void LogInByConfiguredMethod()
@@ -132,7 +132,7 @@ namespace CoursePlayer.Tests
             string record = Path.Combine(ProgramDir, "ta-j6-record.txt");
             File.Delete(record);
             // velravo's button is hidden, so the user changes the language to Japanese and the verification to CMS
-            WithSettings("Chinese", "velravo", () =>
+            Isolated.WithSettings("Chinese", "velravo", () =>
             {
                 Isolated.Run(typeof(LoginAndCurriculumTests), nameof(SaveSettingsAndRestart));
                 for (int i = 0; i < 300 && !File.Exists(record); i++) Thread.Sleep(100);
@@ -312,22 +312,6 @@ namespace CoursePlayer.Tests
         private static string[] Names(App app, TreeNodeCollection nodes)
         {
             return app.Do(() => nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
-        }
-
-        /// <summary>Runs with language.xml beside the program set as given, then puts the file back.</summary>
-        private static void WithSettings(string language, string verification, Action run)
-        {
-            string file = Path.Combine(ProgramDir, "language.xml");
-            string saved = File.ReadAllText(file);
-            try
-            {
-                File.WriteAllText(file, "<LangSettings><CurrentLanguage>" + language + "</CurrentLanguage><Verification>" + verification + "</Verification></LangSettings>");
-                run();
-            }
-            finally
-            {
-                File.WriteAllText(file, saved);
-            }
         }
     }
 }
