@@ -402,6 +402,7 @@ namespace CoursePlayer
             {
                 this.Invoke(new System.Action(() =>
                 {
+                    if (!((WebClient)sender).IsBusy) return;    // 下载完成之后才到达的进度通知
                     lblProgress.Text = msgProgress;
                     lblProgress.Refresh();
                 }));

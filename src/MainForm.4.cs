@@ -578,7 +578,7 @@ namespace CoursePlayer
             {
                 // 构建参数字符串
                 string url = "http://www.portal.example/#/loginfbwl";
-                Process.Start(url + "?&cosNum=" + MainForm.COSNUM + "&userName=" + MainForm.ACCOUNT + "&password=" + MainForm.PASSWORD);
+                ToolFunctions.OpenInSystemBrowser(url + "?&cosNum=" + MainForm.COSNUM + "&userName=" + MainForm.ACCOUNT + "&password=" + MainForm.PASSWORD);
             }
             catch (Exception)
             {

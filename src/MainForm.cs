@@ -482,7 +482,7 @@ namespace CoursePlayer
             ChromiumWebBrowser browser = (ChromiumWebBrowser)this.webBrowser1.Controls[0];
             try
             {
-                System.Diagnostics.Process.Start(currentUrl);
+                ToolFunctions.OpenInSystemBrowser(currentUrl);
             }
             catch (System.Exception ex)
             {
@@ -539,7 +539,7 @@ namespace CoursePlayer
             {
                 try
                 {
-                    System.Diagnostics.Process.Start("http://www.coursesite.example/#/office/wlswCardPage?cosNum=" + cosnum);
+                    ToolFunctions.OpenInSystemBrowser("http://www.coursesite.example/#/office/wlswCardPage?cosNum=" + cosnum);
                 }
                 catch (System.Exception ex)
                 {
@@ -551,7 +551,7 @@ namespace CoursePlayer
                 try
                 {
                     string lang = GlobalResource.IsGlobalVersion() ? "G" : "C";
-                    System.Diagnostics.Process.Start("http://www.coursesite.example/#/wlswpcxt?cosNum=" + cosnum + "&l=" + lang);
+                    ToolFunctions.OpenInSystemBrowser("http://www.coursesite.example/#/wlswpcxt?cosNum=" + cosnum + "&l=" + lang);
                 }
                 catch (System.Exception ex)
                 {
@@ -563,7 +563,7 @@ namespace CoursePlayer
                 try
                 {
                     string serverUrl = GlobalResource.IsGlobalVersion() ? "http://203.0.113.10:9097/#/login" : "http://203.0.113.10:97/#/login";
-                    System.Diagnostics.Process.Start(serverUrl + "?email=" + Uri.EscapeDataString(MainForm.ACCOUNT ?? "") + "&password=" + ToolFunctions.CalculateMD5(MainForm.PASSWORD) + "&cosNum=" + MainForm.COSNUM);
+                    ToolFunctions.OpenInSystemBrowser(serverUrl + "?email=" + Uri.EscapeDataString(MainForm.ACCOUNT ?? "") + "&password=" + ToolFunctions.CalculateMD5(MainForm.PASSWORD) + "&cosNum=" + MainForm.COSNUM);
                 }
                 catch (System.Exception ex)
                 {
@@ -633,14 +633,14 @@ namespace CoursePlayer
                 cosnum = cosnum.Replace(" ", "%20");
                 if (url == GlobalResource.GetString("学习卡管理"))
                 {
-                    System.Diagnostics.Process.Start("http://www.coursesite.example/#/office/wlswCardPage?cosNum=" + cosnum);
+                    ToolFunctions.OpenInSystemBrowser("http://www.coursesite.example/#/office/wlswCardPage?cosNum=" + cosnum);
                 }
                 else if (url == GlobalResource.GetString("幼儿评测管理"))
                 {
                     try
                     {
                         string lang = GlobalResource.IsGlobalVersion() ? "G" : "C";
-                        System.Diagnostics.Process.Start("http://www.coursesite.example/#/wlswpcxt?cosNum=" + cosnum + "&l=" + lang);
+                        ToolFunctions.OpenInSystemBrowser("http://www.coursesite.example/#/wlswpcxt?cosNum=" + cosnum + "&l=" + lang);
                     }
                     catch (System.Exception ex)
                     {
@@ -649,7 +649,7 @@ namespace CoursePlayer
                 }
                 else
                 {
-                    System.Diagnostics.Process.Start(url);
+                    ToolFunctions.OpenInSystemBrowser(url);
                 }
             }
             catch (System.Exception ex)

@@ -21,6 +21,18 @@ namespace CoursePlayer
     class ToolFunctions
     {
         /// <summary>
+        /// Opens an address in the system's browser. Mono 6 on Linux no longer hands addresses to xdg-open
+        /// (Process.Start(url) throws "Cannot find the specified file", mono/mono#19836), so there it is called directly.
+        /// </summary>
+        public static void OpenInSystemBrowser(string url)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdg-open", "\"" + url + "\"") { UseShellExecute = false });
+            else
+                System.Diagnostics.Process.Start(url);
+        }
+
+        /// <summary>
         /// Returns bare file names without their directory, top level only; an empty folder gives
         /// an empty list, and a missing folder throws to the caller.
         /// </summary>
