@@ -203,7 +203,7 @@ namespace CoursePlayer
                 return;
             }
 
-            MyNormeroCourseFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Courses", "BEECLASS" + COSNUM.ToString());
+            MyNormeroCourseFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Courses", "NORMERO" + COSNUM.ToString());
             try {
                 if (!Directory.Exists(MyNormeroCourseFolder)) { Directory.CreateDirectory(MyNormeroCourseFolder); }
             }
