@@ -71,7 +71,7 @@ namespace CoursePlayer
                     if (node.Tag is NodeData)
                     {
                         NodeData clickedData = (NodeData)node.Tag;
-                        string data = "http://www.portal.example/#/activityManagementRateH5?courseId=" + clickedData.CourseId + "&calendarId=" + clickedData.CalendarId + "&cosNum=" + MainForm.COSNUM + "&staffID=" + MainForm.STAFFNAME + "&staffName=" + Uri.EscapeDataString(MainForm.STAFFNAME) + "&courseName=" + Uri.EscapeDataString(clickedData.CourseName);
+                        string data = "http://www.portal.example/#/activityManagementRateH5?courseId=" + clickedData.CourseId + "&calendarId=" + clickedData.CalendarId + "&cosNum=" + MainForm.COSNUM + "&staffID=" + MainForm.STAFFID + "&staffName=" + Uri.EscapeDataString(MainForm.STAFFNAME) + "&courseName=" + Uri.EscapeDataString(clickedData.CourseName);
                         this.ShowQRCode(data);
                     }
                 }

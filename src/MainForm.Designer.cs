@@ -408,7 +408,6 @@ namespace CoursePlayer
             //
             // tabPage1
             //
-            this.tabPage1.Controls.Add(this.groupBoxDownload);
             this.tabPage1.Controls.Add(this.treeView1);
             this.tabPage1.Location = new System.Drawing.Point(4, 22);
             this.tabPage1.Name = "tabPage1";
@@ -420,11 +419,10 @@ namespace CoursePlayer
             //
             // groupBoxDownload
             //
-            this.groupBoxDownload.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
             this.groupBoxDownload.Controls.Add(this.progressBar1);
             this.groupBoxDownload.Controls.Add(this.button1);
-            this.groupBoxDownload.Location = new System.Drawing.Point(6, 6);
+            // on the form, in front of tabControl1, so that it is seen over the tree area whichever tab is selected
+            this.groupBoxDownload.Location = new System.Drawing.Point(10, 92);
             this.groupBoxDownload.Name = "groupBoxDownload";
             this.groupBoxDownload.Size = new System.Drawing.Size(240, 90);
             this.groupBoxDownload.TabIndex = 1;
@@ -763,6 +761,7 @@ namespace CoursePlayer
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1184, 761);
+            this.Controls.Add(this.groupBoxDownload);
             this.Controls.Add(this.panel1);
             this.Controls.Add(this.tabControl1);
             this.Controls.Add(this.panel2);

@@ -117,6 +117,15 @@ namespace CoursePlayer
             browser.LoadingStateChanged += Browser_LoadingStateChanged;
             browser.Dock = DockStyle.Fill;
             this.webBrowser1.Controls.Add(browser);
+            // Mono's WebBrowser makes its window before it has a parent and leaves it under a hidden window when it is
+            // added to panel1, so the page is not seen: added again, in its place, once panel1 has its window, it moves in
+            this.panel1.HandleCreated += (s, e) =>
+            {
+                int index = this.panel1.Controls.GetChildIndex(this.webBrowser1);
+                this.webBrowser1.Parent = null;
+                this.panel1.Controls.Add(this.webBrowser1);
+                this.panel1.Controls.SetChildIndex(this.webBrowser1, index);
+            };
 
             lblProgress.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             textBox1.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 30F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
@@ -259,6 +268,7 @@ namespace CoursePlayer
             if (CommonConst.IS_TRIAL)
             {
                 this.toolStripMenuItem2.Enabled = false;
+                this.toolStripMainWnd.Items[0].Enabled = false;
 
                 this.未来思维ToolStripMenuItem.Visible = false;
 

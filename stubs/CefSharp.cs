@@ -1,7 +1,8 @@
 // Stand-in for CefSharp and CefSharp.WinForms (the Chromium browser engine), which no registry serves for
 // Mono. Only the members the program calls. ChromiumWebBrowser fetches a page with WebClient (so through the
 // proxy setting), shows its text, keeps a history for Back and Forward, and hands files to the DownloadHandler
-// as a browser does. It renders no HTML and runs no script.
+// as a browser does: a download that OnBeforeDownload does not continue is cancelled, so nothing more is reported
+// of it. It renders no HTML and runs no script.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,10 +66,7 @@ namespace CefSharp.WinForms
             public bool IsMain { get { return true; } }
         }
 
-        private class Callback : IBeforeDownloadCallback, IDownloadItemCallback
-        {
-            public void Dispose() { }
-        }
+        private class Callback : IBeforeDownloadCallback { }
 
         private readonly TextBox page = new TextBox();
         private readonly List<string> history = new List<string>();
@@ -129,8 +127,7 @@ namespace CefSharp.WinForms
                     string disposition = client.ResponseHeaders["Content-Disposition"] ?? "";
                     if (!type.StartsWith("text/html", StringComparison.OrdinalIgnoreCase) || disposition.StartsWith("attachment", StringComparison.OrdinalIgnoreCase))
                     {
-                        long length = Convert.ToInt64(client.ResponseHeaders[HttpResponseHeader.ContentLength] ?? "0");
-                        Download(url, stream, disposition, length);
+                        Download(url, disposition);
                         return;
                     }
                     text = Regex.Replace(new StreamReader(stream).ReadToEnd(), "<[^>]*>", "");
@@ -146,7 +143,7 @@ namespace CefSharp.WinForms
             FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(new MainFrame()));
         }
 
-        private void Download(string url, Stream stream, string disposition, long length)
+        private void Download(string url, string disposition)
         {
             if (DownloadHandler == null || !DownloadHandler.CanDownload(this, null, url, "GET")) return;
             Match name = Regex.Match(disposition, "filename=\"?([^\";]+)");
@@ -155,22 +152,7 @@ namespace CefSharp.WinForms
                 SuggestedFileName = name.Success ? name.Groups[1].Value : Path.GetFileName(new Uri(url).LocalPath),
                 OriginalUrl = url
             };
-            Callback callback = new Callback();
-            OnUiThread(() => DownloadHandler.OnBeforeDownload(this, null, item, callback));
-            byte[] buffer = new byte[8192];
-            long received = 0;
-            int read;
-            item.IsInProgress = true;
-            while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
-            {
-                received += read;
-                item.PercentComplete = length > 0 ? (int)(received * 100 / length) : 0;
-                DownloadHandler.OnDownloadUpdated(this, null, item, callback);
-            }
-            item.IsInProgress = false;
-            item.IsComplete = true;
-            item.PercentComplete = 100;
-            OnUiThread(() => DownloadHandler.OnDownloadUpdated(this, null, item, callback));
+            OnUiThread(() => DownloadHandler.OnBeforeDownload(this, null, item, new Callback()));
         }
     }
 }

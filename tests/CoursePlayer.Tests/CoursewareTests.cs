@@ -137,6 +137,10 @@ namespace CoursePlayer.Tests
                     app.WaitFor(() => browser.Visible && browser.Controls[0].Text.Contains(title) && form.currentUrl == url);
                 Menu(app, form, C001, "进入课程官网");
                 showing("课程官网", official);
+                // under Mono the page is seen only when the browser's window lies in panel1's, not in a hidden one
+                Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+                Func<string, object> window = name => hwnd.GetMethod("ObjectFromHandle").Invoke(null, new object[] { ((Control)App.Field(form, name)).Handle });
+                Assert.Same(app.Do(() => window("panel1")), app.Do(() => hwnd.GetProperty("Parent").GetValue(window("webBrowser1"))));
                 Menu(app, form, C001, "进入教师学习中心");
                 showing("教师学习中心", teacher);
                 Item(app, form, "toolStripBtnBack");
@@ -145,21 +149,31 @@ namespace CoursePlayer.Tests
                 showing("教师学习中心", teacher);
                 Browser(app, teacher, () => Item(app, form, "toolStripBtnNewWindow"));
 
-                // a file from a page: Mono's save dialog (its own form) is given a path and its Save button pressed
+                // a file from a page (C002's teacher page): Mono's save dialog (its own form) is given a path and its Save
+                // button pressed, then its Cancel button; the program saves the file itself and leaves the browser's
+                // download uncontinued
                 string installer = "http://study-app.example/gameDownload/thinking_platform.zip";
                 string target = Path.Combine(App.Dir, "Courses", Guid.NewGuid().ToString("N") + ".zip");
-                app.Answers.Add(f =>
+                Action<string> answer = button => app.Answers.Add(f =>
                 {
                     if (f.GetType().Name != "DialogForm") return false;
                     object dialog = f.GetType().GetField("owner", Any).GetValue(f);
                     ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = target;
-                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+                    ((Button)typeof(FileDialog).GetField(button, Any).GetValue(dialog)).PerformClick();
                     return true;
                 });
-                app.Do(() => browser.Load(installer));
+                answer("openSaveButton");
+                Menu(app, form, C002, "进入教师学习中心");
                 int length = new WebClient().DownloadData(installer).Length;  // made afresh each time, stamped with the time
-                app.WaitFor(() => app.Messages.Contains("下载完毕！") && File.Exists(target) && new FileInfo(target).Length == length);
+                app.WaitFor(() => File.Exists(target) && new FileInfo(target).Length == length);
                 Assert.StartsWith("PK", Encoding.ASCII.GetString(File.ReadAllBytes(target)));
+                File.Delete(target);
+                answer("cancelButton");
+                Menu(app, form, C002, "进入教师学习中心");
+                app.WaitFor(() => app.Answers.Count == 0);
+                System.Threading.Thread.Sleep(1000);
+                Assert.False(File.Exists(target));
+                Assert.DoesNotContain("下载完毕！", app.Messages);
 
                 using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Jallatra\\CoursePlayer"))
                     key.SetValue("UrlOpenMethod", "System Browser");

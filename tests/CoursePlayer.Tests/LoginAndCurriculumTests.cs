@@ -122,6 +122,8 @@ namespace CoursePlayer.Tests
                 Assert.Equal(new[] { "视频与文档", "图片" }, Names(app, c001.Nodes));
                 Assert.All(app.Do(() => new[] { c001, c001.Nodes[0], c001.Nodes[0].Nodes[0] }.Select(n => n.ForeColor).ToArray()), c => Assert.Equal(Color.LightGray, c));
                 Assert.Equal("蜂堡课程平台 - 未来思维试用版系列", app.Do(() => form.Text));
+                // no curriculum center in trial use: neither its menu item nor its toolbar button
+                Assert.Equal(new[] { false, false }, app.Do(() => new[] { ((ToolStripMenuItem)App.Field(form, "toolStripMenuItem2")).Enabled, ((ToolStrip)App.Field(form, "toolStripMainWnd")).Items[0].Enabled }));
                 Assert.Empty(Later(app));
             }
         }

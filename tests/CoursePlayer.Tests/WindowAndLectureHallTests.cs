@@ -136,15 +136,20 @@ namespace CoursePlayer.Tests
         }
 
         [Fact]
-        public void J15_CloudDiskInstallerIsSavedWhereTheUserChose()
+        public void J15_CloudDiskInstallerShowsProgressOnTheLectureHallTabAndIsSavedWhereTheUserChose()
         {
             string file = Path.Combine(Path.GetTempPath(), "tc_cloud_disk.zip");
             using (App app = new App())
             {
-                MainForm form = app.Start();
-                SaveAs(app, file);
-                Menu(app, form, "下载蜂堡云盘ToolStripMenuItem1");
+                MainForm form = Hall(app); // the menu item is shown with the lecture-hall tab only
                 GroupBox box = F<GroupBox>(form, "groupBoxDownload");
+                SaveAs(app, file);
+                // read in the same turn of the UI thread as the click, before the download's end can hide it; Visible counts the parents
+                Assert.True(app.Do(() =>
+                {
+                    F<ToolStripMenuItem>(form, "下载蜂堡云盘ToolStripMenuItem1").PerformClick();
+                    return box.Visible && F<ProgressBar>(form, "progressBar1").Visible && F<Button>(form, "button1").Visible;
+                }));
                 app.WaitFor(() => box.Text == "正在下载蜂堡云盘" && !box.Visible);
                 Assert.Equal("PK", Encoding.ASCII.GetString(File.ReadAllBytes(file), 0, 2));
             }
@@ -423,7 +428,7 @@ namespace CoursePlayer.Tests
                 Press(app, form, "ADT观察记录");
                 Bitmap image = app.Do(() => F<PictureBox>(form, "pictureBox1").Visible ? (Bitmap)F<PictureBox>(form, "pictureBox1").Image.Clone() : null);
                 string url = new ZXing.BarcodeReader().Decode(image).Text;
-                Assert.StartsWith("http://www.portal.example/#/activityManagementRateH5?courseId=2001&calendarId=401&cosNum=5&", url);
+                Assert.StartsWith("http://www.portal.example/#/activityManagementRateH5?courseId=2001&calendarId=401&cosNum=5&staffID=10086&", url);
                 Assert.EndsWith("&staffName=" + Uri.EscapeDataString("王老师") + "&courseName=" + Uri.EscapeDataString("示例讲堂（大一班）-春季运动会"), url);
             }
         }
