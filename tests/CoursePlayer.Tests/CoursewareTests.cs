@@ -154,21 +154,12 @@ namespace CoursePlayer.Tests
                 // download uncontinued
                 string installer = "http://study-app.example/gameDownload/thinking_platform.zip";
                 string target = Path.Combine(App.Dir, "Courses", Guid.NewGuid().ToString("N") + ".zip");
-                Action<string> answer = button => app.Answers.Add(f =>
-                {
-                    if (f.GetType().Name != "DialogForm") return false;
-                    object dialog = f.GetType().GetField("owner", Any).GetValue(f);
-                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = target;
-                    ((Button)typeof(FileDialog).GetField(button, Any).GetValue(dialog)).PerformClick();
-                    return true;
-                });
-                answer("openSaveButton");
+                WindowAndLectureHallTests.SaveAs(app, target);
                 Menu(app, form, C002, "进入教师学习中心");
                 int length = new WebClient().DownloadData(installer).Length;  // made afresh each time, stamped with the time
                 app.WaitFor(() => File.Exists(target) && new FileInfo(target).Length == length);
                 Assert.StartsWith("PK", Encoding.ASCII.GetString(File.ReadAllBytes(target)));
-                File.Delete(target);
-                answer("cancelButton");
+                WindowAndLectureHallTests.SaveAs(app, target, "cancelButton");
                 Menu(app, form, C002, "进入教师学习中心");
                 app.WaitFor(() => app.Answers.Count == 0);
                 System.Threading.Thread.Sleep(1000);

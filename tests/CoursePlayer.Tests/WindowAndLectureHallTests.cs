@@ -22,8 +22,9 @@ namespace CoursePlayer.Tests
 
         internal static void Menu(App app, MainForm form, string item) { app.Do(() => F<ToolStripMenuItem>(form, item).PerformClick()); }
 
-        /// <summary>Answers the next save dialog (Mono's FileDialog form) with the given path, as a user typing it.</summary>
-        internal static void SaveAs(App app, string path)
+        /// <summary>Answers the next save dialog (Mono's FileDialog form) with the given path, as a user typing it, and the
+        /// given button.</summary>
+        internal static void SaveAs(App app, string path, string button = "openSaveButton")
         {
             File.Delete(path);
             app.Answers.Add(f =>
@@ -32,7 +33,7 @@ namespace CoursePlayer.Tests
                 object dialog = App.Field(f, "owner");
                 Func<string, object> field = n => typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
                 ((ComboBox)field("fileNameComboBox")).Text = path;
-                ((Button)field("openSaveButton")).PerformClick();
+                ((Button)field(button)).PerformClick();
                 return true;
             });
         }
