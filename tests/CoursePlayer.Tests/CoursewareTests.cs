@@ -157,8 +157,9 @@ namespace CoursePlayer.Tests
                 WindowAndLectureHallTests.SaveAs(app, target);
                 Menu(app, form, C002, "进入教师学习中心");
                 int length = new WebClient().DownloadData(installer).Length;  // made afresh each time, stamped with the time
-                app.WaitFor(() => File.Exists(target) && new FileInfo(target).Length == length);
-                Assert.StartsWith("PK", Encoding.ASCII.GetString(File.ReadAllBytes(target)));
+                byte[] saved = null;  // readable whole only once WebClient has closed the file
+                app.WaitFor(() => { try { saved = File.ReadAllBytes(target); } catch (IOException) { saved = null; } return saved != null && saved.Length == length; });
+                Assert.StartsWith("PK", Encoding.ASCII.GetString(saved));
                 WindowAndLectureHallTests.SaveAs(app, target, "cancelButton");
                 Menu(app, form, C002, "进入教师学习中心");
                 app.WaitFor(() => app.Answers.Count == 0);
