@@ -158,7 +158,7 @@ namespace CoursePlayer.Tests
                 Menu(app, form, C002, "进入教师学习中心");
                 int length = new WebClient().DownloadData(installer).Length;  // made afresh each time, stamped with the time
                 byte[] saved = null;  // readable whole only once WebClient has closed the file
-                app.WaitFor(() => { try { saved = File.ReadAllBytes(target); } catch (IOException) { saved = null; } return saved != null && saved.Length == length; });
+                app.WaitFor(() => { try { saved = File.ReadAllBytes(target); return saved.Length == length; } catch (IOException) { return false; } });
                 Assert.StartsWith("PK", Encoding.ASCII.GetString(saved));
                 WindowAndLectureHallTests.SaveAs(app, target, "cancelButton");
                 Menu(app, form, C002, "进入教师学习中心");
