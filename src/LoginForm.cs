@@ -379,6 +379,10 @@ namespace CoursePlayer
                 {
                     MessageBox.Show(GlobalResource.GetString("登录失败！请重新登录，或者尝试离线使用。"), GlobalResource.GetString("提示"));
                 }
+                else
+                {
+                    MessageBox.Show(GlobalResource.GetString("登录失败！请重新登录。"), GlobalResource.GetString("提示"));
+                }
             }
         }
 
@@ -402,16 +406,16 @@ namespace CoursePlayer
                 string sUrl = "";
                 if (strCosNum == "0" || strCosNum == "1" || strCosNum == "2" || strCosNum == "3" || strCosNum == "4" || strCosNum == "5" || strCosNum == "6" || strCosNum == "7" || strCosNum == "8" || strCosNum == "9" || strCosNum == "10")
                 {
-                    sUrl = "http://cos.coursehub.example/COS{0}/m_IntegratedMenu/CosApp.aspx?method=login";
+                    sUrl = "https://cos.coursehub.example/COS{0}/m_IntegratedMenu/CosApp.aspx?method=login";
                     sUrl = string.Format(sUrl, strCosNum);
                 }
                 else
                 {
-                    sUrl = "http://www.coursehub.example/COS2Z/m_IntegratedMenu/CosApp.aspx?method=login";
+                    sUrl = "https://www.coursehub.example/COS2Z/m_IntegratedMenu/CosApp.aspx?method=login";
                     sUrl += "&cosNum=" + strCosNum;
                 }
 
-                string sParam = "userName=" + strUserName + "&passWord=" + strPassword + "&logType=PC";
+                string sParam = "userName=" + Uri.EscapeDataString(strUserName) + "&passWord=" + Uri.EscapeDataString(strPassword) + "&logType=PC";
                 string returnedString = HttpPost(sUrl, sParam);
 
                 JObject json = JObject.Parse(returnedString);
@@ -452,7 +456,7 @@ namespace CoursePlayer
                 string sUrl = "https://login.cramnet.example/COS/m_IntegratedMenu/CosApp.aspx?method=login";
                 sUrl += "&cosNum=" + strCosNum;
 
-                string sParam = "userName=" + strUserName + "&passWord=" + strPassword + "&deviceType=1&IsSoftwareLicenseAgreementSigned=0";
+                string sParam = "userName=" + Uri.EscapeDataString(strUserName) + "&passWord=" + Uri.EscapeDataString(strPassword) + "&deviceType=1&IsSoftwareLicenseAgreementSigned=0";
                 string returnedString = HttpPost(sUrl, sParam);
 
                 JObject json = JObject.Parse(returnedString);
@@ -499,7 +503,7 @@ namespace CoursePlayer
                 }
 
                 string sUrlHead1 = sUrlHead + "&cosNum=" + strCosNum;
-                string sUrl = sUrlHead + "&email=" + strUserName + "&passWord=" + ToolFunctions.CalculateMD5(strPassword) + "&cosNum=" + strCosNum;
+                string sUrl = sUrlHead + "&email=" + Uri.EscapeDataString(strUserName) + "&passWord=" + ToolFunctions.CalculateMD5(strPassword) + "&cosNum=" + strCosNum;
 
                 string returnedString = HttpPost(sUrlHead1, sUrl);
                 JObject json = JObject.Parse(returnedString);
@@ -649,7 +653,7 @@ namespace CoursePlayer
                 if (!File.Exists(configFile))
                 {
                     // 创建新的XML文件
-                    XDocument newDoc = new XDocument(new XElement("LangSettings", new XElement("CurrentLanguage", "English"), new XElement("Verification", "cms")));
+                    XDocument newDoc = new XDocument(new XElement("LangSettings", new XElement("CurrentLanguage", lang), new XElement("Verification", cmsMethod)));
                     newDoc.Save(configFile);
                 }
                 else
@@ -680,23 +684,23 @@ namespace CoursePlayer
                     }
 
                     doc.Save(configFile);
-
-                    // 隐藏并释放托盘图标
-                    if (MainForm.notifyIcon != null)
-                    {
-                        MainForm.notifyIcon.Visible = false;
-                        MainForm.notifyIcon.Dispose();
-                    }
-                    // 释放互斥锁
-                    if (Program.mutex != null)
-                    {
-                        Program.mutex.ReleaseMutex();
-                        Program.mutex.Close();
-                    }
-
-                    // 重启应用程序
-                    Application.Restart();
                 }
+
+                // 隐藏并释放托盘图标
+                if (MainForm.notifyIcon != null)
+                {
+                    MainForm.notifyIcon.Visible = false;
+                    MainForm.notifyIcon.Dispose();
+                }
+                // 释放互斥锁
+                if (Program.mutex != null)
+                {
+                    Program.mutex.ReleaseMutex();
+                    Program.mutex.Close();
+                }
+
+                // 重启应用程序
+                Application.Restart();
             }
             catch (Exception ex)
             {
@@ -776,7 +780,8 @@ namespace CoursePlayer
         {
             if (tabControl1.SelectedIndex == 0)
             {
-                toolStripStatusLabel1.Text = GlobalResource.GetString("请通过COS系统的账号和密码进行登录");
+                string method = GlobalResource.GetVerificationMethod();
+                toolStripStatusLabel1.Text = GlobalResource.GetString(method == "cms" ? "请通过CMS系统的账号和密码进行登录" : method == "velravo" ? "请通过Jukugo系统的账号和密码进行登录" : "请通过COS系统的账号和密码进行登录");
             }
             else if (tabControl1.SelectedIndex == 1)
             {

@@ -415,6 +415,7 @@ namespace CoursePlayer
 
         private void DownloadCompletedCallback(object sender, AsyncCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 this.Invoke(new System.Action(() =>
@@ -779,7 +780,7 @@ namespace CoursePlayer
                 using (WebClient client = new WebClient())
                 {
                     Version CurrentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-                    string CheckVersion_Url = "http://course-center.example/CosCenter.aspx?method=getCoursePlatformVersion";
+                    string CheckVersion_Url = "https://course-center.example/CosCenter.aspx?method=getCoursePlatformVersion";
                     string jsonWebData = client.DownloadString(CheckVersion_Url);
                     Version Server_CurrentVersion = new Version(JsonConvert.DeserializeObject<ResponseData>(jsonWebData).Data[0].VersionNum);
 
@@ -789,15 +790,15 @@ namespace CoursePlayer
                         string downloadUrl = "";
                         if (GlobalResource.GetLanguage() == "Chinese")
                         {
-                            downloadUrl = "http://course-files.example/course_platform_installer_cn.zip";
+                            downloadUrl = "https://course-files.example/course_platform_installer_cn.zip";
                         }
                         else if (GlobalResource.GetLanguage() == "English")
                         {
-                            downloadUrl = "http://course-files.example/course_platform_installer_en.zip";
+                            downloadUrl = "https://course-files.example/course_platform_installer_en.zip";
                         }
                         else if (GlobalResource.GetLanguage() == "Japanese")
                         {
-                            downloadUrl = "http://course-files.example/course_platform_installer_jp.zip";
+                            downloadUrl = "https://course-files.example/course_platform_installer_jp.zip";
                         }
 
                         int major_delta = Server_CurrentVersion.Major - CurrentVersion.Major;

@@ -45,13 +45,17 @@ namespace CoursePlayer
                             treeView1.Visible = true;
                         }
                         ));
-                        if (_serverFileToDownload.Equals("http://study-app.example/gameDownload/thinking_platform.zip"))
+                        if (args.Error != null)
+                        {
+                            MessageBox.Show(GlobalResource.GetString("下载出错：") + args.Error.Message, GlobalResource.GetString("提示"));
+                        }
+                        else if (_serverFileToDownload.Equals("http://study-app.example/gameDownload/thinking_platform.zip"))
                         {
                             MessageBox.Show(GlobalResource.GetString("文件下载成功！解压缩之后无需安装，直接双击目录下的'蜂堡未来思维.exe'文件，即可运行。"), GlobalResource.GetString("下载完成"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
-                        else if (_serverFileToDownload.Equals("http://course-files.example/course_platform_installer_cn.zip")
-                            || _serverFileToDownload.Equals("http://course-files.example/course_platform_installer_en.zip")
-                            || _serverFileToDownload.Equals("http://course-files.example/course_platform_installer_jp.zip"))
+                        else if (_serverFileToDownload.Equals("https://course-files.example/course_platform_installer_cn.zip")
+                            || _serverFileToDownload.Equals("https://course-files.example/course_platform_installer_en.zip")
+                            || _serverFileToDownload.Equals("https://course-files.example/course_platform_installer_jp.zip"))
                         {
                             MessageBox.Show(GlobalResource.GetString("文件下载成功！解压缩后双击目录下的‘蜂堡课程平台安装程序.exe’文件即可完成安装！注意安装时请选择既有安装目录，否则已下载的课件将需要重新下载。"), GlobalResource.GetString("下载完成"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                             Application.Exit();
@@ -137,9 +141,15 @@ namespace CoursePlayer
             rd.Show();
             rd.Refresh();
 
-            JObject jobject = JObject.Parse(ToolFunctions.CreateGetHttpResponse("http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getMyCreateClassCourse&cosNum=" + COSNUM + "&staffID=" + STAFFID + "&pageNo=1&pageSize=200&reviewStatus=OnLive"));
-
-            rd.Close();
+            JObject jobject;
+            try
+            {
+                jobject = JObject.Parse(ToolFunctions.CreateGetHttpResponse("http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getMyCreateClassCourse&cosNum=" + COSNUM + "&staffID=" + STAFFID + "&pageNo=1&pageSize=200&reviewStatus=OnLive"));
+            }
+            finally
+            {
+                rd.Close();
+            }
 
             List<CourseInfo> comboBoxItems = new List<CourseInfo>();
             for (int i = 0; i < jobject["data"].Count(); i++)
@@ -656,6 +666,7 @@ namespace CoursePlayer
 
                 if (string.IsNullOrEmpty(json))
                 {
+                    comboBox2.DataSource = null;
                     return;
                 }
 
@@ -688,6 +699,7 @@ namespace CoursePlayer
             }
             catch (Exception ex)
             {
+                comboBox2.DataSource = null;
                 Console.WriteLine(string.Format("Error: {0}", ex.Message));
             }
 

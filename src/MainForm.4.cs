@@ -123,6 +123,7 @@ namespace CoursePlayer
                         try
                         {
                             InitializeDesktop(false, false, true);
+                            while (flowLayoutPanel1.Controls.Count > 0) { ((PictureBox)flowLayoutPanel1.Controls[0]).Image.Dispose(); flowLayoutPanel1.Controls[0].Dispose(); }
                             flowLayoutPanel1.Controls.Clear(); // 清除原有控件
                             string[] filesArray = data.PicListFiles.ToString().Split('|');
                             Item[] itemArray = new Item[filesArray.Length];
@@ -142,6 +143,7 @@ namespace CoursePlayer
                                 {
                                     this.webClientDownloadFile(remoteFilePath, localTempFilePath);
                                 }
+                                if (!File.Exists(localTempFilePath)) continue;
                               
                                 Image image = Image.FromFile(localTempFilePath);
                                 int originalWidth = image.Width;
@@ -161,6 +163,7 @@ namespace CoursePlayer
                                     newWidth = (int)(originalWidth * ((double)newSideLength / originalHeight));
                                 }
                                 Image scaledImage = image.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero);
+                                image.Dispose();
                                 // 创建PictureBox并添加到面板中
                                 PictureBox pictureBox = new PictureBox();
                                 pictureBox.BorderStyle = BorderStyle.FixedSingle;
@@ -172,9 +175,9 @@ namespace CoursePlayer
                                 flowLayoutPanel1.Controls.Add(pictureBox);
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-
+                            MessageBox.Show(ex.Message);
                         }
                     }
                     else if (node.ImageIndex == 6)//单张图片
@@ -192,6 +195,7 @@ namespace CoursePlayer
                             {
                                 this.webClientDownloadFile(remoteFilePath, localTempFilePath);
                             }
+                            if (!File.Exists(localTempFilePath)) return;
                             Image image = Image.FromFile(localTempFilePath);
                             // 使用比较和条件表达式 
                             pictureBox1.SizeMode = (image.Width > pictureBox1.Width || image.Height > pictureBox1.Height)
@@ -253,10 +257,17 @@ namespace CoursePlayer
                     {
                         InitializeDesktop(false, false, false, false, true);
                         string remoteFilePath = data.File;
-                        using (WebClient wc = new WebClient())
+                        WebClient wc = new WebClient();
+                        wc.DownloadStringCompleted += delegate (object s, DownloadStringCompletedEventArgs args)
                         {
-                            textBox1.Text = wc.DownloadString(remoteFilePath);
-                        }
+                            wc.Dispose();
+                            this.Invoke(new Action(() =>
+                            {
+                                if (args.Error == null) textBox1.Text = args.Result;
+                                else this.lblProgress.Text = GlobalResource.GetString("下载出错：") + args.Error.Message;
+                            }));
+                        };
+                        Task.Run(() => wc.DownloadStringAsync(new Uri(remoteFilePath)));
                     }
                     else if (node.ImageIndex == 11) //简单URL
                     {
@@ -371,7 +382,7 @@ namespace CoursePlayer
                     }
                 }
                 string localMd5Path = ToolFunctions.CalculateMD5(remoteMd5Path);
-                string localTempFilePath = Path.Combine(MainForm.MyNormeroCourseFolder, localMd5Path + ".tmp");
+                string localTempFilePath = Path.Combine(MainForm.MyNormeroCourseFolder, localMd5Path + (selectedNode.ImageIndex == 3 ? ".mp4" : ".tmp"));
                 if (File.Exists(localTempFilePath))
                 {
                     try
@@ -481,8 +492,9 @@ namespace CoursePlayer
                     this.lblProgress.Text = GlobalResource.GetString("蜂堡课程平台");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.lblProgress.Text = GlobalResource.GetString("下载出错：") + ex.Message;
             }
         }
         private void webClientDownloadFileAsync(string remoteFilePath, string localTempFilePath)
@@ -577,8 +589,8 @@ namespace CoursePlayer
             try
             {
                 // 构建参数字符串
-                string url = "http://www.portal.example/#/loginfbwl";
-                ToolFunctions.OpenInSystemBrowser(url + "?&cosNum=" + MainForm.COSNUM + "&userName=" + MainForm.ACCOUNT + "&password=" + MainForm.PASSWORD);
+                string url = "https://www.portal.example/#/loginfbwl";
+                ToolFunctions.OpenInSystemBrowser(url + "?&cosNum=" + MainForm.COSNUM + "&userName=" + Uri.EscapeDataString(MainForm.ACCOUNT) + "&password=" + Uri.EscapeDataString(MainForm.PASSWORD));
             }
             catch (Exception)
             {

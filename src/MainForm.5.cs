@@ -91,6 +91,25 @@ namespace CoursePlayer
                         client.Headers.Add("Cache-Control", "no-cache");
                         client.Headers.Add("Pragma", "no-cache");
 
+                        // The browser's own download is not continued, so this download's progress and end are
+                        // what the main window shows.
+                        client.DownloadProgressChanged += delegate (object sender, DownloadProgressChangedEventArgs args)
+                        {
+                            mainForm.UpdateProgress(args.ProgressPercentage);
+                        };
+                        client.DownloadFileCompleted += delegate (object sender, System.ComponentModel.AsyncCompletedEventArgs args)
+                        {
+                            client.Dispose();
+                            mainForm.UpdateProgress(100);
+                            mainForm.Invoke(new Action(() =>
+                            {
+                                if (args.Error != null)
+                                    MessageBox.Show(GlobalResource.GetString("下载文件时出错：") + args.Error.Message);
+                                else
+                                    MessageBox.Show(GlobalResource.GetString("下载完毕！"), GlobalResource.GetString("提示"));
+                            }));
+                        };
+
                         // 启动一个新的线程来异步下载
                         Task.Run(() =>
                         {
@@ -105,6 +124,7 @@ namespace CoursePlayer
                         MessageBox.Show(GlobalResource.GetString("下载文件时出错：") + ex.Message);
                     }
                 }
+                s.Dispose();
             }
 
             /**

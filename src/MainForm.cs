@@ -216,7 +216,7 @@ namespace CoursePlayer
             try {
                 if (!Directory.Exists(MyNormeroCourseFolder)) { Directory.CreateDirectory(MyNormeroCourseFolder); }
             }
-            catch (Exception) { }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
 
             RegistryKey registryKey;
             registryKey = Registry.CurrentUser.OpenSubKey("Software\\Jallatra\\CoursePlayer");
@@ -230,9 +230,9 @@ namespace CoursePlayer
             if (registryKey != null)
             {
                 string currName = (string)registryKey.GetValue("CurriculumName");
+                registryKey.Close();
                 if (currName != null)
                 {
-                    registryKey.Close();
                     if (!currName.Equals(""))
                     {
                         this.Text = GlobalResource.GetString("蜂堡课程平台") + " - " + currName;
@@ -509,6 +509,7 @@ namespace CoursePlayer
         private void toolStripBtnZoomout_Click(object sender, EventArgs e)
         {
             int fsize = Convert.ToInt32(this.textBox1.Font.SizeInPoints);
+            if (fsize <= 1) return;
             this.textBox1.Font = new Font(this.textBox1.Font.FontFamily, fsize - 1, this.textBox1.Font.Style);
         }
 
@@ -605,16 +606,19 @@ namespace CoursePlayer
                             loadFrm.ShowInTaskbar = false;
                             loadFrm.Show();
 
-                            chromeBrowser.FrameLoadEnd += (s, args) =>
+                            EventHandler<FrameLoadEndEventArgs> loadEnd = null;
+                            loadEnd = (s, args) =>
                             {
                                 if (args.Frame.IsMain)
                                 {
+                                    chromeBrowser.FrameLoadEnd -= loadEnd;
                                     this.Invoke(new Action(() =>
                                     {
-                                        loadFrm.Hide();
+                                        loadFrm.Close();
                                     }));
                                 }
                             };
+                            chromeBrowser.FrameLoadEnd += loadEnd;
                         }
                         catch (Exception ex)
                         {

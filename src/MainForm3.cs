@@ -467,14 +467,14 @@ namespace CoursePlayer
 								ipos = FileEncryption3.XorFile(sFileFullPath2, sFileTemp2,out result_msg);
 								if(ipos != -1)
 								{
-									if (Path.GetExtension(sFileFullPath).IndexOf("pdf") != -1)
+									if (Path.GetExtension(sFileFullPath2).IndexOf("pdf") != -1)
 									{
 										TreeNode course_node = tnMouseDown.Parent.Parent!=null? tnMouseDown.Parent.Parent:tnMouseDown.Parent;
 										CourseNodeData cnd = course_node.Tag as CourseNodeData;
 										string water_mart = cnd.PdfWaterMark;
 										if(!water_mart.Equals(""))
 										{
-											ToolFunctions.AddWaterMarkToPDF(sFileTemp, water_mart);
+											ToolFunctions.AddWaterMarkToPDF(sFileTemp2, water_mart);
 										}
 									}
 								}else
@@ -637,6 +637,7 @@ namespace CoursePlayer
 				string picpath = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + sFile;
 				string[] file_arr = cwnd.PicListFiles.Split('|');
 				
+				while (flowLayoutPanel1.Controls.Count > 0) { ((PictureBox)flowLayoutPanel1.Controls[0]).Image.Dispose(); flowLayoutPanel1.Controls[0].Dispose(); }
 				flowLayoutPanel1.Controls.Clear();
 				
 				foreach (string filename in file_arr){
@@ -698,6 +699,7 @@ namespace CoursePlayer
 					pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
 				}
 				
+				if (pictureBox1.Image != null) pictureBox1.Image.Dispose();
 				pictureBox1.Image = image;
 			}else if(tn.ImageIndex == 7)
 			{//word

@@ -158,16 +158,18 @@ namespace CoursePlayer
                 WebRequest request = WebRequest.Create(url);
                 request.Method = "HEAD";
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    // 文件存在
-                    return true;
-                }
-                else
-                {
-                    // 文件不存在
-                    return false;
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        // 文件存在
+                        return true;
+                    }
+                    else
+                    {
+                        // 文件不存在
+                        return false;
+                    }
                 }
             }
             catch (Exception)
@@ -387,13 +389,14 @@ namespace CoursePlayer
                 httpRequest.Method = "GET";
 
                 // Get the response
-                HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-
-                // Read the response
-                StreamReader reader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                response = reader.ReadToEnd();
-                reader.Close();
-                httpResponse.Close();
+                using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+                {
+                    // Read the response
+                    using (StreamReader reader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                    {
+                        response = reader.ReadToEnd();
+                    }
+                }
             }
             catch (Exception ex)
             {

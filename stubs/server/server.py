@@ -3,11 +3,11 @@
 
 It is NOT the real servers: it answers on 127.0.0.1 as an HTTP proxy (http_proxy/https_proxy point at it), so the
 program's fixed addresses stay as written and no request leaves the machine. It stands in for
-  - sign-in: COS (cos.coursehub.example/COS{n}, www.coursehub.example/COS2Z), Velravo (https login.cramnet.example)
-    and CMS (203.0.113.10:8088, 203.0.113.20:9099), checked against data/accounts.json;
+  - sign-in: COS (cos.coursehub.example/COS{n}, www.coursehub.example/COS2Z), Velravo (login.cramnet.example)
+    and CMS (203.0.113.10:8088, 203.0.113.20:9099), checked against data/accounts.json, all but CMS over https only;
   - licence (getCourseLicenseForTv): this stand-in always refuses, stat "0" and no courses;
-  - versions (course-center.example): the platform's from data/platform_version.txt or $COURSEPLAYER_PLATFORM_VERSION,
-    the curriculum's the highest version in the series definition;
+  - versions (course-center.example): the platform's from data/platform_version.txt or $COURSEPLAYER_PLATFORM_VERSION
+    (over https only, like the platform's installers), the curriculum's the highest version in the series definition;
   - files: course definitions (files.example, built from data/courses.json and data/series.json), courseware
     (course-files.example/Courses/..., XOR-encrypted from data/files/ as FileEncryption3 reads it), installers (zip
     files made on the fly), course pages (files.example/pages/<course>/<kind>.html), lecture-hall files
@@ -116,9 +116,11 @@ def classroom(method, q):
     return None
 
 
-def route(method, host, path, q, body):
+def route(method, host, path, q, body, secure):
     """The answer to a request: (status, content type, body[, extra headers]) or None for 404."""
     m = q.get('method', '')
+    if not secure and (m in ('login', 'getCoursePlatformVersion') or path.startswith('/course_platform_installer')):
+        return None
     if host in COS_HOSTS and path.endswith('/m_IntegratedMenu/CosApp.aspx') and m == 'login':
         n = re.match(r'/COS(\d+)/', path)
         return login(body.get('userName'), body.get('passWord'), n.group(1) if n else q.get('cosNum'), False)
@@ -187,9 +189,8 @@ class Handler(BaseHTTPRequestHandler):
         path = re.sub(r'/+', '/', url.path)
         q = {k: v[0] for k, v in parse_qs(url.query, keep_blank_values=True).items()}
         body = self.read_body().decode('utf-8', 'replace')
-        # the program sends its form bodies unencoded, so split them as they are
-        form = dict(p.split('=', 1) for p in body.split('&') if '=' in p)
-        result = route(self.command, host, path, q, form)
+        form = {k: v[0] for k, v in parse_qs(body, keep_blank_values=True).items()}
+        result = route(self.command, host, path, q, form, bool(self.tunnel))
         status, ctype, content, extra = (result + ({},))[:4] if result else (404, 'text/plain', b'not found\n', {})
         self.send_response(status)
         self.send_header('Content-Type', ctype)

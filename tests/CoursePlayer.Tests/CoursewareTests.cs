@@ -150,8 +150,8 @@ namespace CoursePlayer.Tests
                 Browser(app, teacher, () => Item(app, form, "toolStripBtnNewWindow"));
 
                 // a file from a page (C002's teacher page): Mono's save dialog (its own form) is given a path and its Save
-                // button pressed, then its Cancel button; the program saves the file itself and leaves the browser's
-                // download uncontinued
+                // button pressed, then its Cancel button; the program saves the file itself, says when it is done, and
+                // leaves the browser's download uncontinued
                 string installer = "http://study-app.example/gameDownload/thinking_platform.zip";
                 string target = Path.Combine(App.Dir, "Courses", Guid.NewGuid().ToString("N") + ".zip");
                 WindowAndLectureHallTests.SaveAs(app, target);
@@ -160,12 +160,20 @@ namespace CoursePlayer.Tests
                 byte[] saved = null;  // readable whole only once WebClient has closed the file
                 app.WaitFor(() => { try { saved = File.ReadAllBytes(target); return saved.Length == length; } catch (IOException) { return false; } });
                 Assert.StartsWith("PK", Encoding.ASCII.GetString(saved));
+                app.WaitFor(() => app.Messages.Contains("下载完毕！"));
                 WindowAndLectureHallTests.SaveAs(app, target, "cancelButton");
                 Menu(app, form, C002, "进入教师学习中心");
                 app.WaitFor(() => app.Answers.Count == 0);
                 System.Threading.Thread.Sleep(1000);
                 Assert.False(File.Exists(target));
-                Assert.DoesNotContain("下载完毕！", app.Messages);
+                // the network gone once the path is chosen: the failure is told, not a finished download
+                WindowAndLectureHallTests.SaveAs(app, target);
+                NoNetwork down = null;
+                app.Answers.Insert(0, f => { if (f.GetType().Name == "DialogForm") down = down ?? new NoNetwork(); return false; });
+                Menu(app, form, C002, "进入教师学习中心");
+                try { app.WaitFor(() => app.Messages.Last().StartsWith("下载文件时出错：")); }
+                finally { down?.Dispose(); }
+                Assert.Single(app.Messages, "下载完毕！");
 
                 using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Jallatra\\CoursePlayer"))
                     key.SetValue("UrlOpenMethod", "System Browser");

@@ -29,11 +29,12 @@ namespace CoursePlayer.Tests
                 LoginForm login = LoginDialog(app);
                 Assert.False(app.Do(() => ((Button)App.Field(login, "btnOffline")).Enabled));
                 LogIn(app, login, "", "Demo1234", "5");
-                Assert.Equal(new[] { "请输入用户名！" }, Later(app));
+                Assert.Equal(new[] { "请输入用户名！", "登录失败！请重新登录。" }, Later(app));
                 LogIn(app, login, "teacher01", "demo1234", "5");
                 LogIn(app, login, "teacher01", "Demo1234", "6");      // COS6 instead of COS5
                 LogIn(app, login, "teacher01", "Demo1234", "12345");  // the COS2Z address
-                Assert.True(app.Do(() => login.Visible) && !MainForm.IsAccess && Later(app).Length == 1);
+                Assert.True(app.Do(() => login.Visible) && !MainForm.IsAccess);
+                Assert.Equal(4, Later(app).Count(m => m.StartsWith("登录失败！")));
 
                 app.Do(() => ((CheckBox)App.Field(login, "checkBoxRemember")).Checked = true);
                 LogIn(app, login, "teacher01", "Demo1234", "5");
@@ -52,7 +53,8 @@ namespace CoursePlayer.Tests
                 start = Launch(app);
                 login = LoginDialog(app);
                 Assert.Equal(new[] { "teacher01", "Demo1234", "5" }, app.Do(() => LoginFields.Select(c => ((Control)App.Field(login, c)).Text).ToArray()));
-                app.Do(() => { ((CheckBox)App.Field(login, "checkBoxRemember")).Checked = false; App.Click(login, "btnOK"); });
+                app.Do(() => ((CheckBox)App.Field(login, "checkBoxRemember")).Checked = false);
+                LogIn(app, login, "li+wei", "Pa&ss=100%", "5");  // the signs reach the server as typed
                 Shown(start);
                 Assert.False(File.Exists(Path.Combine(App.Dir, "logininfo.xml")));
             }
@@ -75,9 +77,9 @@ namespace CoursePlayer.Tests
                 LogIn(app, login, "teacher01", "demo1234", "5");
                 LogIn(app, login, "teacher01", "Demo1234", "6");
                 Assert.True(app.Do(() => login.Visible) && !MainForm.IsAccess, "a wrong password or organisation was let in");
-                LogIn(app, login, "teacher01", "Demo1234", "5");
+                LogIn(app, login, "li+wei", "Pa&ss=100%", "5");  // the signs reach the server as typed
                 MainForm form = Shown(start);
-                Assert.Empty(Later(app));
+                Assert.Equal(new[] { "登录失败！请重新登录。", "登录失败！请重新登录。" }, Later(app));
                 Assert.True(MainForm.IsAccess);
                 Assert.Equal(new[] { "备课入口" }, Names(app, Tree(form).Nodes));
             }
@@ -132,15 +134,22 @@ namespace CoursePlayer.Tests
         public void J6_SettingsSavedToLanguageXmlAndProgramRestartedInThatLanguage()
         {
             string record = Path.Combine(ProgramDir, "ta-j6-record.txt");
-            File.Delete(record);
-            // velravo's button is hidden, so the user changes the language to Japanese and the verification to CMS
-            Isolated.WithSettings("Chinese", "velravo", () =>
+            Func<string> saveAndRestart = () =>
             {
+                File.Delete(record);
                 Isolated.Run(typeof(LoginAndCurriculumTests), nameof(SaveSettingsAndRestart));
                 for (int i = 0; i < 300 && !File.Exists(record); i++) Thread.Sleep(100);
                 string recorded = File.Exists(record) ? File.ReadAllText(record) : "no second generation";
                 File.Delete(record);
-                Assert.Equal("Japanese cms", recorded);  // read from language.xml by the restarted program
+                return recorded;  // read from language.xml by the restarted program
+            };
+            // velravo's button is hidden, so the user changes the language to Japanese and the verification to CMS
+            Isolated.WithSettings("Chinese", "velravo", () => Assert.Equal("Japanese cms", saveAndRestart()));
+            // without language.xml, the choices shown (Chinese and COS) are written to a new one
+            Isolated.WithSettings("Chinese", "cos", () =>
+            {
+                File.Delete(Path.Combine(ProgramDir, "language.xml"));
+                Assert.Equal("Chinese cos", saveAndRestart());
             });
         }
 
@@ -157,6 +166,16 @@ namespace CoursePlayer.Tests
             LoginForm login = LoginDialog(app);
             try
             {
+                if (!File.Exists(Path.Combine(ProgramDir, "language.xml")))
+                {
+                    Environment.SetEnvironmentVariable("TA_J6_GENERATION", "2");
+                    app.Do(() =>
+                    {
+                        ((TabControl)App.Field(login, "tabControl1")).SelectedTab = (TabPage)App.Field(login, "tabPage3");
+                        App.Click(login, "btnSaveSettings");
+                    });
+                    return;
+                }
                 string settings = File.ReadAllText(Path.Combine(ProgramDir, "language.xml"));
                 Action choose = () =>
                 {

@@ -118,7 +118,7 @@ namespace CoursePlayer.Tests
         }
 
         [Fact]
-        public void J15_CancellingADownloadHidesItsProgress()
+        public void J15_CancellingOrFailingADownloadHidesItsProgressWithoutSuccess()
         {
             using (App app = new App())
             {
@@ -133,6 +133,13 @@ namespace CoursePlayer.Tests
                     app.WaitFor(() => !F<GroupBox>(form, "groupBoxDownload").Visible && F<TreeView>(form, "treeView1").Visible);
                     Assert.Equal("是否要取消下载？", app.Messages.Last());
                 }
+                SaveAs(app, Path.Combine(Path.GetTempPath(), "tc_failed.zip"));
+                using (new NoNetwork())
+                {
+                    Menu(app, form, "下载蜂堡未来思维互动平台ToolStripMenuItem1");
+                    app.WaitFor(() => !F<GroupBox>(form, "groupBoxDownload").Visible && app.Messages.Last().StartsWith("下载出错："));
+                }
+                Assert.DoesNotContain(app.Messages, m => m.StartsWith("文件下载成功！"));
             }
         }
 
@@ -410,7 +417,7 @@ namespace CoursePlayer.Tests
                 Assert.Equal("蜂堡课程平台", app.Do(() => progress.Text));
                 Assert.Contains(Directory.GetFiles(MainForm.MyNormeroCourseFolder), f => File.ReadAllBytes(f).SequenceEqual(ServerFile("C002/notes.docx")));
                 Press(app, form, "阅读材料");
-                Assert.Equal(Encoding.UTF8.GetString(ServerFile("C002/readme.txt")), app.Do(() => shown("textBox1") ? F<TextBox>(form, "textBox1").Text : null));
+                app.WaitFor(() => shown("textBox1") && F<TextBox>(form, "textBox1").Text == Encoding.UTF8.GetString(ServerFile("C002/readme.txt")));
                 Press(app, form, "封面图片");
                 Assert.True(app.Do(() => shown("pictureBox1") && F<PictureBox>(form, "pictureBox1").Image != null));
                 Press(app, form, "颜色图集");
@@ -455,6 +462,34 @@ namespace CoursePlayer.Tests
                 app.WaitFor(() => progress.Text == "下载完成！");
                 Assert.Equal(new[] { "确定要执行该操作吗？" }, app.Messages);
                 Assert.Equal(ServerFile("C001/lesson.pdf"), File.ReadAllBytes(file));
+                // a video is saved under the name that playing it looks for
+                app.Do(() => F<Button>(form, "btnCourse").PerformClick());
+                app.Do(() => F<ComboBox>(form, "comboBox3").SelectedIndex = 0);
+                Press(app, form, "课程视频", MouseButtons.Right);
+                app.Do(() => menu().PerformClick());
+                app.WaitFor(() => progress.Text == "下载完成！");
+                string video = Path.Combine(App.Dir, "Courses", "NORMERO5", ToolFunctions.CalculateMD5("http://files.example/beeclass/C001/intro.mp4") + ".mp4");
+                Assert.Equal(ServerFile("C001/intro.mp4"), File.ReadAllBytes(video));
+            }
+        }
+
+        [Fact]
+        public void J20_DownloadFailuresOfAPictureOrATextAreShown()
+        {
+            using (App app = new App())
+            {
+                MainForm form = Hall(app);
+                app.Do(() => F<Button>(form, "btnCourse").PerformClick());
+                app.Do(() => F<ComboBox>(form, "comboBox3").SelectedIndex = 0);
+                Label progress = F<Label>(form, "lblProgress");
+                using (new NoNetwork())
+                {
+                    Press(app, form, "封面图片");
+                    Assert.StartsWith("下载出错：", app.Do(() => progress.Text));
+                    Press(app, form, "阅读材料");
+                    app.WaitFor(() => progress.Text.StartsWith("下载出错："));
+                }
+                Assert.Null(app.Do(() => F<PictureBox>(form, "pictureBox1").Image));
             }
         }
 
@@ -503,7 +538,7 @@ namespace CoursePlayer.Tests
                 }
                 string log = Environment.GetEnvironmentVariable("XDG_OPEN_LOG");
                 app.Do(() => F<Button>(form, "btnStartBeeClass").PerformClick());
-                app.WaitFor(() => File.Exists(log) && File.ReadAllLines(log).Contains("http://www.portal.example/#/loginfbwl?&cosNum=5&userName=teacher01&password=Demo1234"));
+                app.WaitFor(() => File.Exists(log) && File.ReadAllLines(log).Contains("https://www.portal.example/#/loginfbwl?&cosNum=5&userName=teacher01&password=Demo1234"));
             }
         }
 
@@ -530,6 +565,22 @@ namespace CoursePlayer.Tests
                 Assert.Empty(app.Messages);
             }
         }
+    }
+
+    /// <summary>Points requests at a port where nothing listens, as when the network is gone.</summary>
+    internal sealed class NoNetwork : IDisposable
+    {
+        readonly IWebProxy saved = WebRequest.DefaultWebProxy;
+
+        public NoNetwork()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)free.LocalEndpoint).Port);
+            free.Stop();
+        }
+
+        public void Dispose() { WebRequest.DefaultWebProxy = saved; }
     }
 
     /// <summary>A second stand-in server whose platform version is the given one, reached through the default proxy.</summary>
