@@ -20,6 +20,6 @@ fi
 sleep 1
 export http_proxy=http://127.0.0.1:$port https_proxy=http://127.0.0.1:$port MONO_IOMAP=all
 cd "$out"
-mono CoursePlayer.exe
+mono CoursePlayer.exe || true  # a restart leaves this process to end on its disposed window
 # the settings tab restarts the program in a new process: serve it until it ends too
 while pgrep -f "CoursePlayer\.exe" >/dev/null; do sleep 1; done
