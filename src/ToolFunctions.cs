@@ -262,6 +262,7 @@ namespace CoursePlayer
         /// </summary>
         public static void AddWaterMarkToPDF(string fileName, string stringWaterMark)
         {
+            iTextSharp.text.pdf.PdfReader reader = null;
             try
             {
                 string fileNameWithoutSuffix = Path.GetFileNameWithoutExtension(fileName);
@@ -269,7 +270,7 @@ namespace CoursePlayer
                 string tempFileName = fileNameWithoutSuffix + "withwm" + suffix;
 
                 string tempFilePath = Path.Combine(Path.GetDirectoryName(fileName), tempFileName);
-                iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(fileName);
+                reader = new iTextSharp.text.pdf.PdfReader(fileName);
                 // Both stamper and reader must be closed before the delete and move, or the files
                 // stay locked.
                 using (iTextSharp.text.pdf.PdfStamper stamper = new iTextSharp.text.pdf.PdfStamper(reader, new FileStream(tempFilePath, FileMode.Create)))
@@ -304,6 +305,7 @@ namespace CoursePlayer
             }
             catch (Exception ex)
             {
+                if (reader != null) reader.Close();
                 MessageBox.Show(ex.ToString());
             }
 
