@@ -37,7 +37,7 @@ namespace CoursePlayer
     }
 
     /// <summary>
-    /// An item of comboBox1 (bound by member name).
+    /// An item of comboBoxClass (bound by member name).
     /// </summary>
     class CourseInfo
     {

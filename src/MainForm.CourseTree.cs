@@ -19,8 +19,8 @@ namespace CoursePlayer
 		/// </summary>
 		private void refreshTreeview()
 		{
-			treeView1.Nodes.Clear();
-			treeView1.ShowNodeToolTips = true;
+			treeViewCourses.Nodes.Clear();
+			treeViewCourses.ShowNodeToolTips = true;
 			
 			//先删除多余的空目录
 			try
@@ -100,7 +100,7 @@ namespace CoursePlayer
 			
 			try{
 				string jsonContent = EncryptStringHelper.Decrypt(!CommonConst.IS_TRIAL? File.ReadAllText("Courses/" + "courses.json"):File.ReadAllText("Courses/" + "courses_trial.json"),"YOUR_PASSWORD");
-				treeView1.Nodes.Clear();
+				treeViewCourses.Nodes.Clear();
 				
 				foreach (KeyValuePair<string, JToken> item in JObject.Parse(jsonContent))
 				{
@@ -192,7 +192,7 @@ namespace CoursePlayer
 								course_node.ImageIndex = 0;
 								course_node.SelectedImageIndex = 0;
 							}
-							treeView1.Nodes.Add(course_node);
+							treeViewCourses.Nodes.Add(course_node);
 							
 							if(!System.IO.Directory.Exists(System.AppDomain.CurrentDomain.BaseDirectory + "Courses\\" + course.CourseId))
 							{
@@ -366,12 +366,12 @@ namespace CoursePlayer
 			}
 		}
 		
-		void treeView1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		void treeViewCourses_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			if(e.Button == System.Windows.Forms.MouseButtons.Left)
 			{
 				lblProgress.Text = GlobalResource.GetString("蜂堡课程平台");
-				TreeNode tnMouseDown = treeView1.GetNodeAt(e.X, e.Y);
+				TreeNode tnMouseDown = treeViewCourses.GetNodeAt(e.X, e.Y);
 				if(tnMouseDown == null)
 				{//节点为空
 					return;
@@ -379,7 +379,7 @@ namespace CoursePlayer
 				{//左键单击顶级节点
 					if (tnMouseDown.ForeColor == Color.LightGray)
 					{
-						treeView1.SelectedNode = tnMouseDown;
+						treeViewCourses.SelectedNode = tnMouseDown;
 						InitializeDesktop();
 						if (tnMouseDown.Text != GlobalResource.GetString("备课入口") && !IsOffline)
 						{
@@ -391,7 +391,7 @@ namespace CoursePlayer
 				{//左键单击分类节点
 					if (tnMouseDown.ForeColor == Color.LightGray)
 					{
-						treeView1.SelectedNode = tnMouseDown;
+						treeViewCourses.SelectedNode = tnMouseDown;
 						InitializeDesktop();
 						if (!IsOffline)
 						{
@@ -403,7 +403,7 @@ namespace CoursePlayer
 				{//左键单击课件节点,
 					InitializeDesktop();
 					CoursewareNodeData cwnd = tnMouseDown.Tag as CoursewareNodeData;
-					treeView1.SelectedNode = tnMouseDown;
+					treeViewCourses.SelectedNode = tnMouseDown;
 					if (tnMouseDown.ForeColor == Color.LightGray)
 					{
 						if (!IsOffline)
@@ -493,8 +493,8 @@ namespace CoursePlayer
 				}
 			}else if(e.Button == System.Windows.Forms.MouseButtons.Right)
 			{
-				TreeNode tnMouseDown = treeView1.GetNodeAt(e.X, e.Y);
-				treeView1.ContextMenu = null;
+				TreeNode tnMouseDown = treeViewCourses.GetNodeAt(e.X, e.Y);
+				treeViewCourses.ContextMenu = null;
 				if(tnMouseDown == null)
 				{
 					return;
@@ -506,7 +506,7 @@ namespace CoursePlayer
 				//若右键点击处为顶级节点，则添加课程右键菜单
 				if(tnMouseDown.Parent == null)
 				{
-					treeView1.SelectedNode = tnMouseDown;
+					treeViewCourses.SelectedNode = tnMouseDown;
 					
 					//创建右键菜单
 					ContextMenu miOfccMenu = new ContextMenu();                 
@@ -546,14 +546,14 @@ namespace CoursePlayer
 					}
 					if(!IsOffline)
 					{
-						treeView1.ContextMenu = miOfccMenu;
+						treeViewCourses.ContextMenu = miOfccMenu;
 					}
 					return;
 				}else
 				{
 					if (tnMouseDown.Tag.ToString() == "category") 
 					{
-						treeView1.SelectedNode = tnMouseDown;
+						treeViewCourses.SelectedNode = tnMouseDown;
 						//创建右键菜单
 						ContextMenu miOfccMenu = new ContextMenu();                 
 
@@ -572,13 +572,13 @@ namespace CoursePlayer
 						miOfccMenu.MenuItems.Add(miDownloadFolder);
 						if(!IsOffline)
 						{
-							treeView1.ContextMenu = miOfccMenu; 
+							treeViewCourses.ContextMenu = miOfccMenu; 
 						}
 						return;
 	
 					}else
 					{
-						treeView1.SelectedNode = tnMouseDown;
+						treeViewCourses.SelectedNode = tnMouseDown;
 						//创建右键菜单
 						ContextMenu miOfccMenu = new ContextMenu();                 
 	
@@ -600,7 +600,7 @@ namespace CoursePlayer
 						}
 						if(!IsOffline)
 						{
-							treeView1.ContextMenu = miOfccMenu;
+							treeViewCourses.ContextMenu = miOfccMenu;
 						}
 					}
 				}

@@ -13,7 +13,7 @@ namespace CoursePlayer
             this.components = new System.ComponentModel.Container();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.文件ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.课程中心ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator_File_1 = new System.Windows.Forms.ToolStripSeparator();
             this.退出ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.工具ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -51,17 +51,17 @@ namespace CoursePlayer
             this.tabPage1 = new System.Windows.Forms.TabPage();
             this.groupBoxDownload = new System.Windows.Forms.GroupBox();
             this.progressBar1 = new System.Windows.Forms.ProgressBar();
-            this.button1 = new System.Windows.Forms.Button();
-            this.treeView1 = new System.Windows.Forms.TreeView();
+            this.btnCancelDownload = new System.Windows.Forms.Button();
+            this.treeViewCourses = new System.Windows.Forms.TreeView();
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.tabPage2 = new System.Windows.Forms.TabPage();
-            this.comboBox1 = new System.Windows.Forms.ComboBox();
+            this.comboBoxClass = new System.Windows.Forms.ComboBox();
             this.btnBeeclassInfo = new System.Windows.Forms.Button();
             this.btnCourse = new System.Windows.Forms.Button();
             this.btnActivity = new System.Windows.Forms.Button();
-            this.comboBox3 = new System.Windows.Forms.ComboBox();
-            this.comboBox2 = new System.Windows.Forms.ComboBox();
-            this.treeView2 = new System.Windows.Forms.TreeView();
+            this.comboBoxYear = new System.Windows.Forms.ComboBox();
+            this.comboBoxPartition = new System.Windows.Forms.ComboBox();
+            this.treeViewLectureHall = new System.Windows.Forms.TreeView();
             this.btnStartBeeClass = new System.Windows.Forms.Button();
             this.btnStartCloudDisk = new System.Windows.Forms.Button();
             this.panel2 = new System.Windows.Forms.Panel();
@@ -112,19 +112,19 @@ namespace CoursePlayer
             // 文件ToolStripMenuItem
             //
             this.文件ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem2,
+            this.课程中心ToolStripMenuItem,
             this.menuSeparator_File_1,
             this.退出ToolStripMenuItem});
             this.文件ToolStripMenuItem.Name = "文件ToolStripMenuItem";
             this.文件ToolStripMenuItem.Size = new System.Drawing.Size(44, 21);
             this.文件ToolStripMenuItem.Text = GlobalResource.GetString("文件");
             //
-            // toolStripMenuItem2
+            // 课程中心ToolStripMenuItem
             //
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.Size = new System.Drawing.Size(180, 22);
-            this.toolStripMenuItem2.Text = GlobalResource.GetString("课程中心");
-            this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
+            this.课程中心ToolStripMenuItem.Name = "课程中心ToolStripMenuItem";
+            this.课程中心ToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
+            this.课程中心ToolStripMenuItem.Text = GlobalResource.GetString("课程中心");
+            this.课程中心ToolStripMenuItem.Click += new System.EventHandler(this.课程中心ToolStripMenuItem_Click);
             //
             // menuSeparator_File_1
             //
@@ -136,7 +136,7 @@ namespace CoursePlayer
             this.退出ToolStripMenuItem.Name = "退出ToolStripMenuItem";
             this.退出ToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
             this.退出ToolStripMenuItem.Text = GlobalResource.GetString("退出");
-            this.退出ToolStripMenuItem.Click += new System.EventHandler(this.ToolStripMenuItem_Click);
+            this.退出ToolStripMenuItem.Click += new System.EventHandler(this.退出ToolStripMenuItem_Click);
             //
             // 工具ToolStripMenuItem
             //
@@ -408,7 +408,7 @@ namespace CoursePlayer
             //
             // tabPage1
             //
-            this.tabPage1.Controls.Add(this.treeView1);
+            this.tabPage1.Controls.Add(this.treeViewCourses);
             this.tabPage1.Location = new System.Drawing.Point(4, 22);
             this.tabPage1.Name = "tabPage1";
             this.tabPage1.Padding = new System.Windows.Forms.Padding(3);
@@ -420,7 +420,7 @@ namespace CoursePlayer
             // groupBoxDownload
             //
             this.groupBoxDownload.Controls.Add(this.progressBar1);
-            this.groupBoxDownload.Controls.Add(this.button1);
+            this.groupBoxDownload.Controls.Add(this.btnCancelDownload);
             // on the form, in front of tabControl1, so that it is seen over the tree area whichever tab is selected
             this.groupBoxDownload.Location = new System.Drawing.Point(10, 92);
             this.groupBoxDownload.Name = "groupBoxDownload";
@@ -437,27 +437,27 @@ namespace CoursePlayer
             this.progressBar1.Size = new System.Drawing.Size(220, 20);
             this.progressBar1.TabIndex = 0;
             //
-            // button1
+            // btnCancelDownload
             //
-            this.button1.Location = new System.Drawing.Point(82, 54);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 26);
-            this.button1.TabIndex = 1;
-            this.button1.Text = GlobalResource.GetString("取消下载");
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnCancelDownload.Location = new System.Drawing.Point(82, 54);
+            this.btnCancelDownload.Name = "btnCancelDownload";
+            this.btnCancelDownload.Size = new System.Drawing.Size(75, 26);
+            this.btnCancelDownload.TabIndex = 1;
+            this.btnCancelDownload.Text = GlobalResource.GetString("取消下载");
+            this.btnCancelDownload.UseVisualStyleBackColor = true;
+            this.btnCancelDownload.Click += new System.EventHandler(this.btnCancelDownload_Click);
             //
-            // treeView1
+            // treeViewCourses
             //
-            this.treeView1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.treeView1.ImageIndex = 0;
-            this.treeView1.ImageList = this.imageList1;
-            this.treeView1.Location = new System.Drawing.Point(3, 3);
-            this.treeView1.Name = "treeView1";
-            this.treeView1.SelectedImageIndex = 0;
-            this.treeView1.Size = new System.Drawing.Size(246, 637);
-            this.treeView1.TabIndex = 0;
-            this.treeView1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.treeView1_MouseDown);
+            this.treeViewCourses.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.treeViewCourses.ImageIndex = 0;
+            this.treeViewCourses.ImageList = this.imageList1;
+            this.treeViewCourses.Location = new System.Drawing.Point(3, 3);
+            this.treeViewCourses.Name = "treeViewCourses";
+            this.treeViewCourses.SelectedImageIndex = 0;
+            this.treeViewCourses.Size = new System.Drawing.Size(246, 637);
+            this.treeViewCourses.TabIndex = 0;
+            this.treeViewCourses.MouseDown += new System.Windows.Forms.MouseEventHandler(this.treeViewCourses_MouseDown);
             //
             // imageList1
             //
@@ -472,13 +472,13 @@ namespace CoursePlayer
             //
             // tabPage2
             //
-            this.tabPage2.Controls.Add(this.comboBox1);
+            this.tabPage2.Controls.Add(this.comboBoxClass);
             this.tabPage2.Controls.Add(this.btnBeeclassInfo);
             this.tabPage2.Controls.Add(this.btnCourse);
             this.tabPage2.Controls.Add(this.btnActivity);
-            this.tabPage2.Controls.Add(this.comboBox3);
-            this.tabPage2.Controls.Add(this.comboBox2);
-            this.tabPage2.Controls.Add(this.treeView2);
+            this.tabPage2.Controls.Add(this.comboBoxYear);
+            this.tabPage2.Controls.Add(this.comboBoxPartition);
+            this.tabPage2.Controls.Add(this.treeViewLectureHall);
             this.tabPage2.Controls.Add(this.btnStartBeeClass);
             this.tabPage2.Controls.Add(this.btnStartCloudDisk);
             this.tabPage2.Location = new System.Drawing.Point(4, 22);
@@ -489,17 +489,17 @@ namespace CoursePlayer
             this.tabPage2.Text = GlobalResource.GetString("我的讲堂");
             this.tabPage2.UseVisualStyleBackColor = true;
             //
-            // comboBox1
+            // comboBoxClass
             //
-            this.comboBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.comboBoxClass.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.comboBox1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.comboBox1.FormattingEnabled = true;
-            this.comboBox1.Location = new System.Drawing.Point(6, 6);
-            this.comboBox1.Name = "comboBox1";
-            this.comboBox1.Size = new System.Drawing.Size(240, 20);
-            this.comboBox1.TabIndex = 0;
-            this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.comboBoxClass.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxClass.FormattingEnabled = true;
+            this.comboBoxClass.Location = new System.Drawing.Point(6, 6);
+            this.comboBoxClass.Name = "comboBoxClass";
+            this.comboBoxClass.Size = new System.Drawing.Size(240, 20);
+            this.comboBoxClass.TabIndex = 0;
+            this.comboBoxClass.SelectedIndexChanged += new System.EventHandler(this.comboBoxClass_SelectedIndexChanged);
             //
             // btnBeeclassInfo
             //
@@ -531,41 +531,41 @@ namespace CoursePlayer
             this.btnActivity.UseVisualStyleBackColor = false;
             this.btnActivity.Click += new System.EventHandler(this.btnActivity_Click);
             //
-            // comboBox3
+            // comboBoxYear
             //
-            this.comboBox3.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.comboBox3.FormattingEnabled = true;
-            this.comboBox3.Location = new System.Drawing.Point(6, 61);
-            this.comboBox3.Name = "comboBox3";
-            this.comboBox3.Size = new System.Drawing.Size(117, 20);
-            this.comboBox3.TabIndex = 4;
-            this.comboBox3.SelectedIndexChanged += new System.EventHandler(this.comboBox3_SelectedIndexChanged);
+            this.comboBoxYear.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxYear.FormattingEnabled = true;
+            this.comboBoxYear.Location = new System.Drawing.Point(6, 61);
+            this.comboBoxYear.Name = "comboBoxYear";
+            this.comboBoxYear.Size = new System.Drawing.Size(117, 20);
+            this.comboBoxYear.TabIndex = 4;
+            this.comboBoxYear.SelectedIndexChanged += new System.EventHandler(this.comboBoxYear_SelectedIndexChanged);
             //
-            // comboBox2
+            // comboBoxPartition
             //
-            this.comboBox2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.comboBoxPartition.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.comboBox2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.comboBox2.FormattingEnabled = true;
-            this.comboBox2.Location = new System.Drawing.Point(129, 61);
-            this.comboBox2.Name = "comboBox2";
-            this.comboBox2.Size = new System.Drawing.Size(117, 20);
-            this.comboBox2.TabIndex = 5;
-            this.comboBox2.SelectedIndexChanged += new System.EventHandler(this.comboBox2_SelectedIndexChanged);
+            this.comboBoxPartition.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboBoxPartition.FormattingEnabled = true;
+            this.comboBoxPartition.Location = new System.Drawing.Point(129, 61);
+            this.comboBoxPartition.Name = "comboBoxPartition";
+            this.comboBoxPartition.Size = new System.Drawing.Size(117, 20);
+            this.comboBoxPartition.TabIndex = 5;
+            this.comboBoxPartition.SelectedIndexChanged += new System.EventHandler(this.comboBoxPartition_SelectedIndexChanged);
             //
-            // treeView2
+            // treeViewLectureHall
             //
-            this.treeView2.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.treeViewLectureHall.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.treeView2.ImageIndex = 0;
-            this.treeView2.ImageList = this.imageList1;
-            this.treeView2.Location = new System.Drawing.Point(6, 87);
-            this.treeView2.Name = "treeView2";
-            this.treeView2.SelectedImageIndex = 0;
-            this.treeView2.Size = new System.Drawing.Size(240, 521);
-            this.treeView2.TabIndex = 6;
-            this.treeView2.MouseDown += new System.Windows.Forms.MouseEventHandler(this.treeView2_MouseDown);
+            this.treeViewLectureHall.ImageIndex = 0;
+            this.treeViewLectureHall.ImageList = this.imageList1;
+            this.treeViewLectureHall.Location = new System.Drawing.Point(6, 87);
+            this.treeViewLectureHall.Name = "treeViewLectureHall";
+            this.treeViewLectureHall.SelectedImageIndex = 0;
+            this.treeViewLectureHall.Size = new System.Drawing.Size(240, 521);
+            this.treeViewLectureHall.TabIndex = 6;
+            this.treeViewLectureHall.MouseDown += new System.Windows.Forms.MouseEventHandler(this.treeViewLectureHall_MouseDown);
             //
             // btnStartBeeClass
             //

@@ -26,7 +26,7 @@ namespace CoursePlayer
         // 修改 miDownloadFolder 为了文件夹下所有文件服务器的文件
         private void miDownloadFolder_Click(object sender, EventArgs e)
         {
-            TreeNode selectedNode = treeView1.SelectedNode;
+            TreeNode selectedNode = treeViewCourses.SelectedNode;
             string courseId = "";
             if (selectedNode.Parent == null)
                 courseId = Convert.ToString((selectedNode.Tag as CourseNodeData).CourseId);
@@ -245,7 +245,7 @@ namespace CoursePlayer
 
         private void miDownloadFile_Click(object sender, EventArgs e)
         {
-            TreeNode tn = treeView1.SelectedNode as TreeNode;
+            TreeNode tn = treeViewCourses.SelectedNode as TreeNode;
             CoursewareNodeData nd = tn.Tag as CoursewareNodeData;
             string File = Convert.ToString(nd.File);
             if (lblProgress.Text.IndexOf(GlobalResource.GetString("下载进度")) != -1 || lblProgress.Text.IndexOf(GlobalResource.GetString("正在下载...")) != -1)
@@ -381,7 +381,7 @@ namespace CoursePlayer
 
         private void miOfficialPage_Click(object sender, EventArgs e)
         {
-            CourseNodeData nd = (treeView1.SelectedNode as TreeNode).Tag as CourseNodeData;
+            CourseNodeData nd = (treeViewCourses.SelectedNode as TreeNode).Tag as CourseNodeData;
             string officialPage = nd.OfficialPage;
 
             ShowPageInRequiredWebBrowser(officialPage);
@@ -389,7 +389,7 @@ namespace CoursePlayer
 
         private void miTeacherPage_Click(object sender, EventArgs e)
         {
-            CourseNodeData nd = (treeView1.SelectedNode as TreeNode).Tag as CourseNodeData;
+            CourseNodeData nd = (treeViewCourses.SelectedNode as TreeNode).Tag as CourseNodeData;
             string teacherPage = nd.TeacherPage;
 
             ShowPageInRequiredWebBrowser(teacherPage);
@@ -508,7 +508,7 @@ namespace CoursePlayer
 
         #region 启动课程中心界面
 
-        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        private void 课程中心ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             StartupCurriculumCenter();
         }
@@ -536,7 +536,7 @@ namespace CoursePlayer
                 lblProgress.Text = GlobalResource.GetString("蜂堡课程平台");
 
                 // 如果没有权限播放该系列课程
-                if (treeView1.Nodes.Count == 0)
+                if (treeViewCourses.Nodes.Count == 0)
                 {
                     lblProgress.Text = GlobalResource.GetString("您没有该系列课程权限");
                 }
@@ -544,7 +544,7 @@ namespace CoursePlayer
         }
         #endregion 启动课程中心界面
 
-        private void ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void 退出ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // 清空之前加密解密过程中留下来的临时文件
             try
@@ -623,7 +623,7 @@ namespace CoursePlayer
 
             if (sfd.ShowDialog() == DialogResult.OK)
             {
-                this.treeView1.Visible = false;
+                this.treeViewCourses.Visible = false;
                 _worker = new BackgroundWorker();
                 _worker.DoWork += Worker_DoWork;
                 _worker.RunWorkerAsync(sfd.FileName);
@@ -631,7 +631,7 @@ namespace CoursePlayer
                 this.groupBoxDownload.Text = GlobalResource.GetString("正在下载蜂堡未来思维互动平台");
                 this.groupBoxDownload.Visible = true;
                 this.progressBar1.Visible = true;
-                this.button1.Visible = true;
+                this.btnCancelDownload.Visible = true;
             }
         }
 
@@ -655,7 +655,7 @@ namespace CoursePlayer
 
             if (sfd.ShowDialog() == DialogResult.OK)
             {
-                this.treeView1.Visible = false;
+                this.treeViewCourses.Visible = false;
                 _worker = new BackgroundWorker();
                 _worker.DoWork += Worker_DoWork;
                 _worker.RunWorkerAsync(sfd.FileName);
@@ -663,7 +663,7 @@ namespace CoursePlayer
                 this.groupBoxDownload.Text = GlobalResource.GetString("正在下载蜂堡云盘");
                 this.groupBoxDownload.Visible = true;
                 this.progressBar1.Visible = true;
-                this.button1.Visible = true;
+                this.btnCancelDownload.Visible = true;
             }
         }
 
@@ -861,7 +861,7 @@ namespace CoursePlayer
 
             if (sfd.ShowDialog() == DialogResult.OK)
             {
-                this.treeView1.Visible = false;
+                this.treeViewCourses.Visible = false;
                 _worker = new BackgroundWorker();
                 _worker.DoWork += Worker_DoWork;
                 _worker.RunWorkerAsync(sfd.FileName);
@@ -869,7 +869,7 @@ namespace CoursePlayer
                 this.groupBoxDownload.Text = GlobalResource.GetString("正在下载蜂堡课程平台");
                 this.groupBoxDownload.Visible = true;
                 this.progressBar1.Visible = true;
-                this.button1.Visible = true;
+                this.btnCancelDownload.Visible = true;
             }
             else
             {

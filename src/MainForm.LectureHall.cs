@@ -41,8 +41,8 @@ namespace CoursePlayer
                         {
                             groupBoxDownload.Visible = false;
                             progressBar1.Visible = false;
-                            button1.Visible = false;
-                            treeView1.Visible = true;
+                            btnCancelDownload.Visible = false;
+                            treeViewCourses.Visible = true;
                         }
                         ));
                         if (args.Error != null)
@@ -78,8 +78,8 @@ namespace CoursePlayer
                         {
                             groupBoxDownload.Visible = false;
                             progressBar1.Visible = false;
-                            button1.Visible = false;
-                            treeView1.Visible = true;
+                            btnCancelDownload.Visible = false;
+                            treeViewCourses.Visible = true;
                         }
                         ));
                     }
@@ -92,7 +92,7 @@ namespace CoursePlayer
             _webClient.DownloadFileAsync(new Uri(_serverFileToDownload), filename);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnCancelDownload_Click(object sender, EventArgs e)
         {
             if (MessageBox.Show(GlobalResource.GetString("是否要取消下载？"), GlobalResource.GetString("取消下载"), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
@@ -113,18 +113,18 @@ namespace CoursePlayer
 
             if (tabControl1.SelectedTab.Name == "tabPage1")
             {
-                treeView1.Visible = true;
-                if (comboBox1.Text.Equals(""))
+                treeViewCourses.Visible = true;
+                if (comboBoxClass.Text.Equals(""))
                 {
-                    comboBox2.DataSource = null;
+                    comboBoxPartition.DataSource = null;
                 }
             }
             if (tabControl1.SelectedTab.Name == "tabPage2")
             {
-                treeView1.Visible = false;
+                treeViewCourses.Visible = false;
                 tabPage2.Refresh();
 
-                if (comboBox1.Text.Equals(""))
+                if (comboBoxClass.Text.Equals(""))
                 {
                     getBeeclassList();
                 }
@@ -164,21 +164,21 @@ namespace CoursePlayer
             }
 
             if (comboBoxItems.Count == 0) return;
-            comboBox1.DataSource = comboBoxItems;
-            comboBox1.DisplayMember = "CourseName";
-            comboBox1.ValueMember = "ID";
+            comboBoxClass.DataSource = comboBoxItems;
+            comboBoxClass.DisplayMember = "CourseName";
+            comboBoxClass.ValueMember = "ID";
 
             if (CA == "0")
             {
-                initComboBox3();
-                comboBox3.Text.ToString();
+                initComboBoxYear();
+                comboBoxYear.Text.ToString();
                 getCategory();
                 getCurriculum();
             }
             else if (CA == "1")
             {
-                initComboBox3();
-                comboBox3.Text.ToString();
+                initComboBoxYear();
+                comboBoxYear.Text.ToString();
                 getCategory();
                 getActivity();
             }
@@ -194,23 +194,23 @@ namespace CoursePlayer
             rd.Show();
             rd.Refresh();
 
-            treeView2.Nodes.Clear();
-            treeView2.ShowNodeToolTips = true;
+            treeViewLectureHall.Nodes.Clear();
+            treeViewLectureHall.ShowNodeToolTips = true;
 
-            string item2 = comboBox1.SelectedValue.ToString();
-            string item3 = comboBox1.Text.ToString();
-            if (comboBox2.DataSource != null)
+            string item2 = comboBoxClass.SelectedValue.ToString();
+            string item3 = comboBoxClass.Text.ToString();
+            if (comboBoxPartition.DataSource != null)
             {
-                string at = comboBox2.SelectedValue.ToString();
+                string at = comboBoxPartition.SelectedValue.ToString();
                 string text2 = "";
                 string text3 = "";
                 string a = "";
                 bool flag6 = true;
 
 
-                if (comboBox3.Text != GlobalResource.GetString("日期不挂钩"))
+                if (comboBoxYear.Text != GlobalResource.GetString("日期不挂钩"))
                 {
-                    a = comboBox3.Text.ToString();
+                    a = comboBoxYear.Text.ToString();
                     for (int k = 1; k <= 12; k++)
                     {
                         DateTime dt = new DateTime(Convert.ToInt32(a), k, 1);
@@ -228,7 +228,7 @@ namespace CoursePlayer
                             treeNode.ImageIndex = 1;
                             treeNode.SelectedImageIndex = 1;
                             treeNode.ToolTipText = text;
-                            treeView2.Nodes.Add(treeNode);
+                            treeViewLectureHall.Nodes.Add(treeNode);
                             for (int i = 0; i < jobject3["data"].Count(); i++)
                             {
                                 JObject jobject4 = JObject.Parse(jobject3["data"][i].ToString());
@@ -279,7 +279,7 @@ namespace CoursePlayer
                         TreeNode treeNode = new TreeNode(GlobalResource.GetString("没有课程"));
                         treeNode.ImageIndex = 14;
                         treeNode.SelectedImageIndex = 14;
-                        treeView2.Nodes.Add(treeNode);
+                        treeViewLectureHall.Nodes.Add(treeNode);
                     }
                 }
                 else
@@ -299,7 +299,7 @@ namespace CoursePlayer
                             treeNode2.ImageIndex = 1;
                             treeNode2.SelectedImageIndex = 1;
                             treeNode2.ToolTipText = text7_2;
-                            treeView2.Nodes.Add(treeNode2);
+                            treeViewLectureHall.Nodes.Add(treeNode2);
                             TreeNode treeNode3 = null;
                             string uRI14 = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + item2 + "&calendarID=" + text8;
                             JObject jobject9 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(uRI14));
@@ -361,7 +361,7 @@ namespace CoursePlayer
                         TreeNode treeNode = new TreeNode(GlobalResource.GetString("没有课程"));
                         treeNode.ImageIndex = 14;
                         treeNode.SelectedImageIndex = 14;
-                        treeView2.Nodes.Add(treeNode);
+                        treeViewLectureHall.Nodes.Add(treeNode);
                     }
                 }
             }
@@ -370,11 +370,11 @@ namespace CoursePlayer
                 TreeNode treeNode = new TreeNode(GlobalResource.GetString("没有课程"));
                 treeNode.ImageIndex = 14;
                 treeNode.SelectedImageIndex = 14;
-                treeView2.Nodes.Add(treeNode);
+                treeViewLectureHall.Nodes.Add(treeNode);
             }
             rd.Close();
 
-            if (IsValidYearMonth(treeView2.Nodes[0].Text))
+            if (IsValidYearMonth(treeViewLectureHall.Nodes[0].Text))
             {
                 ExpandToSecondLevel();
             }
@@ -390,21 +390,21 @@ namespace CoursePlayer
             rd.Show();
             rd.Refresh();
 
-            treeView2.Nodes.Clear();
-            treeView2.ShowNodeToolTips = true;
+            treeViewLectureHall.Nodes.Clear();
+            treeViewLectureHall.ShowNodeToolTips = true;
 
-            string item2 = comboBox1.SelectedValue.ToString();
-            string item3 = comboBox1.Text.ToString();
-            if (comboBox2.DataSource != null)
+            string item2 = comboBoxClass.SelectedValue.ToString();
+            string item3 = comboBoxClass.Text.ToString();
+            if (comboBoxPartition.DataSource != null)
             {
-                string item5 = comboBox2.SelectedValue.ToString();
+                string item5 = comboBoxPartition.SelectedValue.ToString();
                 string text2 = "";
                 string text3 = "";
                 string text4 = "";
                 bool flag6 = true;
-                if (comboBox3.Text != GlobalResource.GetString("日期不挂钩"))
+                if (comboBoxYear.Text != GlobalResource.GetString("日期不挂钩"))
                 {
-                    text4 = comboBox3.Text.ToString();
+                    text4 = comboBoxYear.Text.ToString();
                     for (int i = 1; i <= 12; i++)
                     {
                         DateTime dt = new DateTime(Convert.ToInt32(text4), i, 1);
@@ -421,7 +421,7 @@ namespace CoursePlayer
                             treeNode2.ImageIndex = 1;
                             treeNode2.SelectedImageIndex = 1;
                             treeNode2.ToolTipText = text5;
-                            treeView2.Nodes.Add(treeNode2);
+                            treeViewLectureHall.Nodes.Add(treeNode2);
                             for (int j = 0; j < jobject11["data"].Count(); j++)
                             {
                                 JObject jobject12 = JObject.Parse(jobject11["data"][j].ToString());
@@ -509,7 +509,7 @@ namespace CoursePlayer
                         TreeNode treeNode2 = new TreeNode(GlobalResource.GetString("没有活动"));
                         treeNode2.ImageIndex = 14;
                         treeNode2.SelectedImageIndex = 14;
-                        treeView2.Nodes.Add(treeNode2);
+                        treeViewLectureHall.Nodes.Add(treeNode2);
                     }
                 }
                 else
@@ -529,7 +529,7 @@ namespace CoursePlayer
                             treeNode2.ImageIndex = 1;
                             treeNode2.SelectedImageIndex = 1;
                             treeNode2.ToolTipText = text6;
-                            treeView2.Nodes.Add(treeNode2);
+                            treeViewLectureHall.Nodes.Add(treeNode2);
                             string text8 = GlobalResource.GetString("ADT观察记录");
                             TreeNode treeNode3 = null;
                             TreeNode treeNode5 = null;
@@ -583,7 +583,7 @@ namespace CoursePlayer
                         TreeNode treeNode2 = new TreeNode(GlobalResource.GetString("没有活动"));
                         treeNode2.ImageIndex = 14;
                         treeNode2.SelectedImageIndex = 14;
-                        treeView2.Nodes.Add(treeNode2);
+                        treeViewLectureHall.Nodes.Add(treeNode2);
                     }
 
                 }
@@ -593,43 +593,43 @@ namespace CoursePlayer
                 TreeNode treeNode2 = new TreeNode(GlobalResource.GetString("没有活动"));
                 treeNode2.ImageIndex = 14;
                 treeNode2.SelectedImageIndex = 14;
-                treeView2.Nodes.Add(treeNode2);
+                treeViewLectureHall.Nodes.Add(treeNode2);
             }
             rd.Close();
 
-            if (IsValidYearMonth(treeView2.Nodes[0].Text))
+            if (IsValidYearMonth(treeViewLectureHall.Nodes[0].Text))
             {
                 ExpandToSecondLevel();
             }
         }
 
-        private void initComboBox3()
+        private void initComboBoxYear()
         {
-            comboBox3.Items.Add(GlobalResource.GetString("日期不挂钩"));
+            comboBoxYear.Items.Add(GlobalResource.GetString("日期不挂钩"));
             int t = DateTime.Now.Year;
             for (int i = 3; i >= 1; i--)
             {
-                comboBox3.Items.Add(string.Format("{0:D4}", t - i));
+                comboBoxYear.Items.Add(string.Format("{0:D4}", t - i));
             }
-            comboBox3.Items.Add(string.Format("{0:D4}", t));
-            comboBox3.Items.Add(string.Format("{0:D4}", t + 1));
-            setComboBox3DefaultValue();
+            comboBoxYear.Items.Add(string.Format("{0:D4}", t));
+            comboBoxYear.Items.Add(string.Format("{0:D4}", t + 1));
+            setComboBoxYearDefaultValue();
         }
 
-        private void setComboBox3DefaultValue()
+        private void setComboBoxYearDefaultValue()
         {
             int t = DateTime.Now.Year;
 
-            if (comboBox3.Items.Count > 0)
+            if (comboBoxYear.Items.Count > 0)
             {
-                if (comboBox3.Items.Contains(t.ToString()))
+                if (comboBoxYear.Items.Contains(t.ToString()))
                 {
                     //选择年份
-                    comboBox3.SelectedItem = t.ToString();
+                    comboBoxYear.SelectedItem = t.ToString();
                     //确认年份是否是有效年份，如果无效，默认为日期不挂钩
-                    if (!IsValidYearMonth(treeView2.Nodes[0].Text))
+                    if (!IsValidYearMonth(treeViewLectureHall.Nodes[0].Text))
                     {
-                        comboBox3.SelectedIndex = 0;
+                        comboBoxYear.SelectedIndex = 0;
                     }
                 }
             }
@@ -637,8 +637,8 @@ namespace CoursePlayer
 
         private void getCategory()
         {
-            string item = comboBox1.SelectedValue.ToString();
-            string text = comboBox3.Text.ToString();
+            string item = comboBoxClass.SelectedValue.ToString();
+            string text = comboBoxYear.Text.ToString();
             string isLinkDate = "";
             if (text == GlobalResource.GetString("日期不挂钩"))
             {
@@ -666,14 +666,14 @@ namespace CoursePlayer
 
                 if (string.IsNullOrEmpty(json))
                 {
-                    comboBox2.DataSource = null;
+                    comboBoxPartition.DataSource = null;
                     return;
                 }
 
                 List<TypeInfo> types = JsonConvert.DeserializeObject<List<TypeInfo>>(json);
                 if (types == null || types.Count == 0)
                 {
-                    comboBox2.DataSource = null;
+                    comboBoxPartition.DataSource = null;
                     return;
                 }
 
@@ -692,25 +692,25 @@ namespace CoursePlayer
                     typeList.Add(new KeyValuePair<string, string>(item1.TypeId.ToString(), item1.TypeName));
                 }
 
-                comboBox2.DataSource = typeList;
-                comboBox2.DisplayMember = "Value";
-                comboBox2.ValueMember = "Key";
+                comboBoxPartition.DataSource = typeList;
+                comboBoxPartition.DisplayMember = "Value";
+                comboBoxPartition.ValueMember = "Key";
 
             }
             catch (Exception ex)
             {
-                comboBox2.DataSource = null;
+                comboBoxPartition.DataSource = null;
                 Console.WriteLine(string.Format("Error: {0}", ex.Message));
             }
 
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxClass_SelectedIndexChanged(object sender, EventArgs e)
         {
             InitializeDesktop(false, false, false, false, false, false);
             if (CA == "0")
             {
-                comboBox3.Text.ToString();
+                comboBoxYear.Text.ToString();
                 getCategory();
                 getCurriculum();
             }
@@ -720,7 +720,7 @@ namespace CoursePlayer
                 getActivity();
             }
 
-            setComboBox3DefaultValue();
+            setComboBoxYearDefaultValue();
         }
 
         private void btnBeeclassInfo_Click(object sender, EventArgs e)
@@ -728,7 +728,7 @@ namespace CoursePlayer
             string linkURL = "";
 
 
-            if (comboBox1.SelectedItem is CourseInfo selectedItem)
+            if (comboBoxClass.SelectedItem is CourseInfo selectedItem)
             {
                 CourseNum = selectedItem.CourseNum;
 
@@ -739,7 +739,7 @@ namespace CoursePlayer
 
             }
 
-            string strClassName = comboBox1.Text;
+            string strClassName = comboBoxClass.Text;
             string strClassCode = CourseNum;
 
             BeeclassInfo di = new BeeclassInfo(strClassName, strClassCode, linkURL);
@@ -755,7 +755,7 @@ namespace CoursePlayer
             CA = "0";
             getCategory();
             getCurriculum();
-            setComboBox3DefaultValue();
+            setComboBoxYearDefaultValue();
         }
     }
 

@@ -27,9 +27,9 @@ namespace CoursePlayer
             CA = "1";
             getCategory();
             getActivity();
-            setComboBox3DefaultValue();
+            setComboBoxYearDefaultValue();
         }
-        private void comboBox3_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxYear_SelectedIndexChanged(object sender, EventArgs e)
         {
             InitializeDesktop(false, false, false, false, false, false);
             getCategory();
@@ -42,7 +42,7 @@ namespace CoursePlayer
                 getActivity();
             }
         }
-        private void comboBox2_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxPartition_SelectedIndexChanged(object sender, EventArgs e)
         {
             InitializeDesktop(false, false, false, false, false, false);
             if (CA == "0")
@@ -55,13 +55,13 @@ namespace CoursePlayer
             }
         }
 
-        private void treeView2_MouseDown(object sender, MouseEventArgs e)
+        private void treeViewLectureHall_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
                 this.lblProgress.Text = GlobalResource.GetString("蜂堡课程平台");
 
-                TreeNode node = treeView2.GetNodeAt(e.X, e.Y);
+                TreeNode node = treeViewLectureHall.GetNodeAt(e.X, e.Y);
                 if (node == null) return;
 
                 if (node.Parent == null) return; // 如果节点没有父节点（即根节点），则直接退出  
@@ -77,7 +77,7 @@ namespace CoursePlayer
                 }
                 else
                 {
-                    treeView2.SelectedNode = node;
+                    treeViewLectureHall.SelectedNode = node;
               
                     CoursewareNodeData data = node.Tag as CoursewareNodeData;
                     if (node.ImageIndex == 3)  //视频文件
@@ -282,8 +282,8 @@ namespace CoursePlayer
             }
             else if (e.Button == MouseButtons.Right)
             {
-                TreeNode node = treeView2.GetNodeAt(e.X, e.Y);
-                treeView2.ContextMenu = null;
+                TreeNode node = treeViewLectureHall.GetNodeAt(e.X, e.Y);
+                treeViewLectureHall.ContextMenu = null;
                 if (node == null) return;
 
                 if (node.Parent == null) return; // 如果节点没有父节点（即根节点），则直接退出  
@@ -291,7 +291,7 @@ namespace CoursePlayer
                 if (node.SelectedImageIndex == 13) return;
                 if (node.SelectedImageIndex == 10) return;//文本
 
-                treeView2.SelectedNode = node;
+                treeViewLectureHall.SelectedNode = node;
                 CoursewareNodeData data = node.Tag as CoursewareNodeData;
                 ContextMenu m = new ContextMenu();
                 MenuItem m1 = new MenuItem();
@@ -337,7 +337,7 @@ namespace CoursePlayer
                 {
                     m1.Text = GlobalResource.GetString("重新下载该课件");
                 }
-                m1.Click += new EventHandler(this.miDownloadFileTreeView2_Click);
+                m1.Click += new EventHandler(this.miDownloadFileTreeViewLectureHall_Click);
                 if ((node.Tag as CoursewareNodeData).Type != "url") //url类型不进行文件操作
                 {
                     m.MenuItems.Add(m1);
@@ -346,15 +346,15 @@ namespace CoursePlayer
                 //不支持脱机模式
                 if (!MainForm.IsOffline)
                 {
-                    treeView2.ContextMenu = m;
+                    treeViewLectureHall.ContextMenu = m;
                 }
 
             }
 
         }
-        private void miDownloadFileTreeView2_Click(object sender, EventArgs e)
+        private void miDownloadFileTreeViewLectureHall_Click(object sender, EventArgs e)
         {
-            TreeNode selectedNode = treeView2.SelectedNode;
+            TreeNode selectedNode = treeViewLectureHall.SelectedNode;
             CoursewareNodeData data = selectedNode.Tag as CoursewareNodeData;
             if (this.lblProgress.Text.IndexOf(GlobalResource.GetString("下载进度")) != -1 || this.lblProgress.Text.IndexOf(GlobalResource.GetString("正在下载...")) != -1)
             {
@@ -632,25 +632,25 @@ namespace CoursePlayer
 
                 toolTip1.SetToolTip(btnCourse, GlobalResource.GetString("显示讲堂里的课程"));
                 toolTip1.SetToolTip(btnActivity, GlobalResource.GetString("显示讲堂里的活动"));
-                toolTip1.SetToolTip(comboBox3, GlobalResource.GetString("选择年份"));
-                toolTip1.SetToolTip(comboBox2, GlobalResource.GetString("选择分区"));
-                this.未来思维ToolStripMenuItem.Visible = (this.tabControl1.SelectedIndex == 0 ? true : false);
-                this.我的讲堂ToolStripMenuItem.Visible = (this.tabControl1.SelectedIndex == 0 ? false : true);
+                toolTip1.SetToolTip(comboBoxYear, GlobalResource.GetString("选择年份"));
+                toolTip1.SetToolTip(comboBoxPartition, GlobalResource.GetString("选择分区"));
+                this.未来思维ToolStripMenuItem.Visible = this.tabControl1.SelectedIndex == 0;
+                this.我的讲堂ToolStripMenuItem.Visible = this.tabControl1.SelectedIndex != 0;
 
-                this.toolStripMainWnd.Items[2].Visible = (this.tabControl1.SelectedIndex == 0 ? true : false);
-                this.toolStripMainWnd.Items[3].Visible = (this.tabControl1.SelectedIndex == 0 ? true : false);
-                this.toolStripMainWnd.Items[4].Visible = (this.tabControl1.SelectedIndex == 0 ? true : false);
-                this.toolStripMainWnd.Items[5].Visible = (this.tabControl1.SelectedIndex == 0 ? false : true);
-                this.toolStripMainWnd.Items[6].Visible = (this.tabControl1.SelectedIndex == 0 ? false : true);
-                this.toolStripMainWnd.Items[7].Visible = (this.tabControl1.SelectedIndex == 0 ? false : true);
+                this.toolStripBtnCardManage.Visible = this.tabControl1.SelectedIndex == 0;
+                this.toolStripBtnEvaluateManage.Visible = this.tabControl1.SelectedIndex == 0;
+                this.separator_Toolbar_2.Visible = this.tabControl1.SelectedIndex == 0;
+                this.toolStripBtnBeeclass.Visible = this.tabControl1.SelectedIndex != 0;
+                this.toolStripBtnCloudDisk.Visible = this.tabControl1.SelectedIndex != 0;
+                this.separator_Toolbar_3.Visible = this.tabControl1.SelectedIndex != 0;
             }
             else
             {
                 tabControl1.TabPages.Remove(tabPage2);
                 this.我的讲堂ToolStripMenuItem.Visible = false;
-                this.toolStripMainWnd.Items[5].Visible = false;
-                this.toolStripMainWnd.Items[6].Visible = false;
-                this.toolStripMainWnd.Items[7].Visible = false;
+                this.toolStripBtnBeeclass.Visible = false;
+                this.toolStripBtnCloudDisk.Visible = false;
+                this.separator_Toolbar_3.Visible = false;
             }
         }
 
@@ -687,7 +687,7 @@ namespace CoursePlayer
         private void ExpandToSecondLevel()
         {
             // 遍历所有一级节点
-            foreach (TreeNode node in treeView2.Nodes)
+            foreach (TreeNode node in treeViewLectureHall.Nodes)
             {
                 // 展开一级节点
                 node.Expand();

@@ -37,7 +37,7 @@ namespace CoursePlayer
         private IContainer components;
         private AxWMPLib.AxWindowsMediaPlayer axWindowsMediaPlayer1;
         private Panel panel1;
-        private TreeView treeView1;
+        private TreeView treeViewCourses;
         private Label lblProgress;
         private MenuStrip menuStrip1;
         private ToolStripMenuItem 文件ToolStripMenuItem;
@@ -45,7 +45,7 @@ namespace CoursePlayer
         private ToolStripMenuItem 帮助ToolStripMenuItem;
         private ToolStripMenuItem 关于蜂堡课程平台ToolStripMenuItem;
         private Panel panel2;
-        private ToolStripMenuItem toolStripMenuItem2;
+        private ToolStripMenuItem 课程中心ToolStripMenuItem;
         private ImageList imageList1;
         private PdfViewer pdfViewer1;
         private PictureBox pictureBox1;
@@ -60,7 +60,7 @@ namespace CoursePlayer
         private ContextMenuStrip contextMenuStrip1;
         private ToolStripSeparator menuSeparator_File_1;
         private ProgressBar progressBar1;
-        private Button button1;
+        private Button btnCancelDownload;
         private GroupBox groupBoxDownload;
         private BackgroundWorker backgroundWorker1;
         private ToolStripMenuItem 工具ToolStripMenuItem;
@@ -83,11 +83,11 @@ namespace CoursePlayer
         private TabControl tabControl1;
         private TabPage tabPage1;
         private TabPage tabPage2;
-        private ComboBox comboBox1;
-        private TreeView treeView2;
+        private ComboBox comboBoxClass;
+        private TreeView treeViewLectureHall;
         private Button btnActivity;
-        private ComboBox comboBox3;
-        private ComboBox comboBox2;
+        private ComboBox comboBoxYear;
+        private ComboBox comboBoxPartition;
         private Button btnCourse;
         private Button btnStartBeeClass;
         private ToolTip toolTip1;
@@ -129,7 +129,7 @@ namespace CoursePlayer
 
             lblProgress.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             textBox1.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 30F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            treeView1.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            treeViewCourses.Font = new System.Drawing.Font(GlobalResource.GetString("宋体"), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
 
             if (GlobalResource.GetLanguage() == "Japanese")
             {
@@ -256,27 +256,27 @@ namespace CoursePlayer
             if (GlobalResource.IsGlobalVersion())
             {
                 this.学习卡管理ToolStripMenuItem.Visible = false;
-                this.toolStripMainWnd.Items[2].Visible = false;
+                this.toolStripBtnCardManage.Visible = false;
             }
             else
             {
                 this.因材施教管理ToolStripMenuItem.Visible = false;
 
                 this.menuSeparator_Tool_1.Visible = false;
-                this.toolStripMainWnd.Items[8].Visible = false;
+                this.toolStripBtnCMS.Visible = false;
             }
             if (CommonConst.IS_TRIAL)
             {
-                this.toolStripMenuItem2.Enabled = false;
-                this.toolStripMainWnd.Items[0].Enabled = false;
+                this.课程中心ToolStripMenuItem.Enabled = false;
+                this.toolStripBtnCurriculumCenter.Enabled = false;
 
                 this.未来思维ToolStripMenuItem.Visible = false;
 
                 this.因材施教管理ToolStripMenuItem.Visible = false;
-                this.toolStripMainWnd.Items[2].Visible = false;
-                this.toolStripMainWnd.Items[3].Visible = false;
-                this.toolStripMainWnd.Items[4].Visible = false;
-                this.toolStripMainWnd.Items[8].Visible = false;
+                this.toolStripBtnCardManage.Visible = false;
+                this.toolStripBtnEvaluateManage.Visible = false;
+                this.separator_Toolbar_2.Visible = false;
+                this.toolStripBtnCMS.Visible = false;
 
                 CurriculumName = GlobalResource.GetString("未来思维试用版系列");
                 this.Text = GlobalResource.GetString("蜂堡课程平台") + " - " + CurriculumName;
@@ -289,21 +289,21 @@ namespace CoursePlayer
 
             if (IsOffline)
             {
-                this.toolStripMenuItem2.Enabled = false;
+                this.课程中心ToolStripMenuItem.Enabled = false;
 
                 this.工具ToolStripMenuItem.Visible = false;
                 this.检测是否有新版本ToolStripMenuItem.Visible = false;
 
-                this.toolStripMainWnd.Items[0].Enabled = false;
-                this.toolStripMainWnd.Items[1].Visible = false;
-                this.toolStripMainWnd.Items[2].Visible = false;
-                this.toolStripMainWnd.Items[3].Visible = false;
-                this.toolStripMainWnd.Items[4].Visible = false;
-                this.toolStripMainWnd.Items[5].Visible = false;
-                this.toolStripMainWnd.Items[6].Visible = false;
-                this.toolStripMainWnd.Items[7].Visible = false;
-                this.toolStripMainWnd.Items[8].Visible = false;
-                this.toolStripMainWnd.Items[9].Visible = false;
+                this.toolStripBtnCurriculumCenter.Enabled = false;
+                this.separator_Toolbar_1.Visible = false;
+                this.toolStripBtnCardManage.Visible = false;
+                this.toolStripBtnEvaluateManage.Visible = false;
+                this.separator_Toolbar_2.Visible = false;
+                this.toolStripBtnBeeclass.Visible = false;
+                this.toolStripBtnCloudDisk.Visible = false;
+                this.separator_Toolbar_3.Visible = false;
+                this.toolStripBtnCMS.Visible = false;
+                this.toolStripBtnOption.Visible = false;
 
                 this.Text = this.Text + GlobalResource.GetString("（离线模式）");
             }
@@ -320,7 +320,7 @@ namespace CoursePlayer
             InitializeDesktop();
             this.toolStrip1.Visible = false;
             refreshTreeview();
-            if (this.treeView1.Nodes.Count == 0)
+            if (this.treeViewCourses.Nodes.Count == 0)
             {
                 this.lblProgress.Text = GlobalResource.GetString("您没有该系列课程的权限");
             }
@@ -429,7 +429,7 @@ namespace CoursePlayer
         private void axWindowsMediaPlayer1_MediaError(object sender, AxWMPLib._WMPOCXEvents_MediaErrorEvent e)
         {
             MessageBox.Show(GlobalResource.GetString("无法播放媒体文件！文件可能已损坏，请点击鼠标右键重新下载。"), GlobalResource.GetString("提示"));
-            TreeNode theNode = this.treeView1.SelectedNode as TreeNode;
+            TreeNode theNode = this.treeViewCourses.SelectedNode as TreeNode;
 
             CoursewareNodeData thetag = theNode.Tag as CoursewareNodeData;
             string serverFileToDownload = Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + thetag.File;

@@ -292,7 +292,7 @@ namespace CoursePlayer.Tests
             return form;
         }
 
-        private static TreeView Tree(MainForm form) { return (TreeView)App.Field(form, "treeView1"); }
+        private static TreeView Tree(MainForm form) { return (TreeView)App.Field(form, "treeViewCourses"); }
 
         private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
         {

@@ -125,7 +125,7 @@ namespace CoursePlayer.Tests
                 Assert.All(app.Do(() => new[] { c001, c001.Nodes[0], c001.Nodes[0].Nodes[0] }.Select(n => n.ForeColor).ToArray()), c => Assert.Equal(Color.LightGray, c));
                 Assert.Equal("蜂堡课程平台 - 未来思维试用版系列", app.Do(() => form.Text));
                 // no curriculum center in trial use: neither its menu item nor its toolbar button
-                Assert.Equal(new[] { false, false }, app.Do(() => new[] { ((ToolStripMenuItem)App.Field(form, "toolStripMenuItem2")).Enabled, ((ToolStrip)App.Field(form, "toolStripMainWnd")).Items[0].Enabled }));
+                Assert.Equal(new[] { false, false }, app.Do(() => new[] { ((ToolStripMenuItem)App.Field(form, "课程中心ToolStripMenuItem")).Enabled, ((ToolStrip)App.Field(form, "toolStripMainWnd")).Items[0].Enabled }));
                 Assert.Empty(Later(app));
             }
         }
@@ -218,7 +218,7 @@ namespace CoursePlayer.Tests
 
                 bool cancelShown = false;
                 app.When<CurriculumCenterForm>(f => { cancelShown = ((Button)App.Field(f, "btnCancel")).Visible; App.Click(f, "btnCancel"); });
-                app.Do(() => App.Click(form, "toolStripMenuItem2"));
+                app.Do(() => App.Click(form, "课程中心ToolStripMenuItem"));
                 Assert.True(cancelShown, "the File menu did not open the center");
 
                 File.Delete(coursesFile);
@@ -328,7 +328,7 @@ namespace CoursePlayer.Tests
             MainForm.IsAccess = MainForm.IsOffline = false;
         }
 
-        private static TreeView Tree(MainForm form) { return (TreeView)App.Field(form, "treeView1"); }
+        private static TreeView Tree(MainForm form) { return (TreeView)App.Field(form, "treeViewCourses"); }
 
         private static string[] Names(App app, TreeNodeCollection nodes)
         {

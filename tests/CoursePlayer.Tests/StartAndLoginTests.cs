@@ -23,7 +23,7 @@ namespace CoursePlayer.Tests
                     Assert.NotNull(key.GetValue("InstallDirectory"));
                     Assert.Equal(MainForm.CurriculumName, key.GetValue("CurriculumName"));
                 }
-                TreeView tree = (TreeView)App.Field(form, "treeView1");
+                TreeView tree = (TreeView)App.Field(form, "treeViewCourses");
                 Assert.Equal(new[] { "备课入口" }, app.Do(() => tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
                 Assert.Equal("蜂堡课程平台 - " + MainForm.CurriculumName, app.Do(() => form.Text));
             }

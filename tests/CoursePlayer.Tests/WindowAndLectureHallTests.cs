@@ -108,7 +108,7 @@ namespace CoursePlayer.Tests
                     SaveAs(app, file);
                     Menu(app, form, "下载蜂堡未来思维互动平台ToolStripMenuItem1");
                     app.WaitFor(() => F<ProgressBar>(form, "progressBar1").Value > 0);
-                    Assert.True(app.Do(() => box.Visible && !F<TreeView>(form, "treeView1").Visible));
+                    Assert.True(app.Do(() => box.Visible && !F<TreeView>(form, "treeViewCourses").Visible));
                     Assert.Equal("正在下载蜂堡未来思维互动平台", app.Do(() => box.Text));
                     proxy.Release.Set();
                     app.WaitFor(() => !box.Visible && app.Messages.Any(m => m.StartsWith("文件下载成功！解压缩之后无需安装")));
@@ -129,8 +129,8 @@ namespace CoursePlayer.Tests
                     Menu(app, form, "下载蜂堡未来思维互动平台ToolStripMenuItem1");
                     app.WaitFor(() => F<ProgressBar>(form, "progressBar1").Value > 0);
                     app.MessageAnswer = DialogResult.Yes;
-                    app.Do(() => F<Button>(form, "button1").PerformClick());
-                    app.WaitFor(() => !F<GroupBox>(form, "groupBoxDownload").Visible && F<TreeView>(form, "treeView1").Visible);
+                    app.Do(() => F<Button>(form, "btnCancelDownload").PerformClick());
+                    app.WaitFor(() => !F<GroupBox>(form, "groupBoxDownload").Visible && F<TreeView>(form, "treeViewCourses").Visible);
                     Assert.Equal("是否要取消下载？", app.Messages.Last());
                 }
                 SaveAs(app, Path.Combine(Path.GetTempPath(), "tc_failed.zip"));
@@ -156,7 +156,7 @@ namespace CoursePlayer.Tests
                 Assert.True(app.Do(() =>
                 {
                     F<ToolStripMenuItem>(form, "下载蜂堡云盘ToolStripMenuItem1").PerformClick();
-                    return box.Visible && F<ProgressBar>(form, "progressBar1").Visible && F<Button>(form, "button1").Visible;
+                    return box.Visible && F<ProgressBar>(form, "progressBar1").Visible && F<Button>(form, "btnCancelDownload").Visible;
                 }));
                 app.WaitFor(() => box.Text == "正在下载蜂堡云盘" && !box.Visible);
                 Assert.Equal("PK", Encoding.ASCII.GetString(File.ReadAllBytes(file), 0, 2));
@@ -342,10 +342,10 @@ namespace CoursePlayer.Tests
 
         static string[] Texts(TreeNodeCollection nodes) { return nodes.Cast<TreeNode>().Select(n => n.Text).ToArray(); }
 
-        /// <summary>Presses a mouse button on the node of treeView2, as the user's click reaches the tree.</summary>
+        /// <summary>Presses a mouse button on the node of treeViewLectureHall, as the user's click reaches the tree.</summary>
         static void Press(App app, MainForm form, string text, MouseButtons button = MouseButtons.Left)
         {
-            TreeView tree = F<TreeView>(form, "treeView2");
+            TreeView tree = F<TreeView>(form, "treeViewLectureHall");
             TreeNode node = Node(app, tree, text);
             app.Do(() =>
             {
@@ -366,10 +366,10 @@ namespace CoursePlayer.Tests
             using (App app = new App())
             {
                 MainForm form = Hall(app);
-                TreeView tree = F<TreeView>(form, "treeView2");
-                ComboBox partitions = F<ComboBox>(form, "comboBox2"), years = F<ComboBox>(form, "comboBox3");
+                TreeView tree = F<TreeView>(form, "treeViewLectureHall");
+                ComboBox partitions = F<ComboBox>(form, "comboBoxPartition"), years = F<ComboBox>(form, "comboBoxYear");
                 string year = DateTime.Now.Year.ToString();
-                Assert.Equal("示例讲堂（大一班）", app.Do(() => F<ComboBox>(form, "comboBox1").Text));
+                Assert.Equal("示例讲堂（大一班）", app.Do(() => F<ComboBox>(form, "comboBoxClass").Text));
                 Assert.Equal(new[] { "日期不挂钩", (DateTime.Now.Year - 3).ToString(), (DateTime.Now.Year - 2).ToString(), (DateTime.Now.Year - 1).ToString(), year, (DateTime.Now.Year + 1).ToString() },
                     app.Do(() => years.Items.Cast<string>().ToArray()));
                 Assert.Equal(new[] { "主题活动", year }, app.Do(() => new[] { partitions.Text, years.Text }));
@@ -395,7 +395,7 @@ namespace CoursePlayer.Tests
             {
                 MainForm form = Hall(app);
                 app.Do(() => F<Button>(form, "btnCourse").PerformClick());
-                app.Do(() => F<ComboBox>(form, "comboBox3").SelectedIndex = 0);
+                app.Do(() => F<ComboBox>(form, "comboBoxYear").SelectedIndex = 0);
                 Label progress = F<Label>(form, "lblProgress");
                 Func<string, bool> shown = c => F<Control>(form, c).Visible;
                 // video and PDF: the first click downloads, the next one plays from the lecture-hall folder
@@ -449,7 +449,7 @@ namespace CoursePlayer.Tests
                 MainForm form = Hall(app);
                 Label progress = F<Label>(form, "lblProgress");
                 string file = Path.Combine(App.Dir, "Courses", "NORMERO5", ToolFunctions.CalculateMD5("http://files.example/beeclass/C001/lesson.pdf") + ".tmp");
-                Func<MenuItem> menu = () => F<TreeView>(form, "treeView2").ContextMenu.MenuItems[0];
+                Func<MenuItem> menu = () => F<TreeView>(form, "treeViewLectureHall").ContextMenu.MenuItems[0];
                 Press(app, form, "活动方案", MouseButtons.Right);
                 Assert.Equal("下载该课件", app.Do(() => menu().Text));
                 app.Do(() => menu().PerformClick());
@@ -464,7 +464,7 @@ namespace CoursePlayer.Tests
                 Assert.Equal(ServerFile("C001/lesson.pdf"), File.ReadAllBytes(file));
                 // a video is saved under the name that playing it looks for
                 app.Do(() => F<Button>(form, "btnCourse").PerformClick());
-                app.Do(() => F<ComboBox>(form, "comboBox3").SelectedIndex = 0);
+                app.Do(() => F<ComboBox>(form, "comboBoxYear").SelectedIndex = 0);
                 Press(app, form, "课程视频", MouseButtons.Right);
                 app.Do(() => menu().PerformClick());
                 app.WaitFor(() => progress.Text == "下载完成！");
@@ -480,7 +480,7 @@ namespace CoursePlayer.Tests
             {
                 MainForm form = Hall(app);
                 app.Do(() => F<Button>(form, "btnCourse").PerformClick());
-                app.Do(() => F<ComboBox>(form, "comboBox3").SelectedIndex = 0);
+                app.Do(() => F<ComboBox>(form, "comboBoxYear").SelectedIndex = 0);
                 Label progress = F<Label>(form, "lblProgress");
                 using (new NoNetwork())
                 {
