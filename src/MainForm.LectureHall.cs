@@ -141,10 +141,10 @@ namespace CoursePlayer
             rd.Show();
             rd.Refresh();
 
-            JObject jobject;
+            JObject classList;
             try
             {
-                jobject = JObject.Parse(ToolFunctions.CreateGetHttpResponse("http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getMyCreateClassCourse&cosNum=" + COSNUM + "&staffID=" + STAFFID + "&pageNo=1&pageSize=200&reviewStatus=OnLive"));
+                classList = JObject.Parse(ToolFunctions.CreateGetHttpResponse("http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getMyCreateClassCourse&cosNum=" + COSNUM + "&staffID=" + STAFFID + "&pageNo=1&pageSize=200&reviewStatus=OnLive"));
             }
             finally
             {
@@ -152,14 +152,14 @@ namespace CoursePlayer
             }
 
             List<CourseInfo> comboBoxItems = new List<CourseInfo>();
-            for (int i = 0; i < jobject["data"].Count(); i++)
+            for (int i = 0; i < classList["data"].Count(); i++)
             {
-                JObject jobject2 = JObject.Parse(jobject["data"][i].ToString());
+                JObject classItem = JObject.Parse(classList["data"][i].ToString());
                 comboBoxItems.Add(new CourseInfo
                 {
-                    ID = jobject2["ID"].ToString(),
-                    CourseName = jobject2["CourseName"].ToString(),
-                    CourseNum = jobject2["CourseNum"].ToString()
+                    ID = classItem["ID"].ToString(),
+                    CourseName = classItem["CourseName"].ToString(),
+                    CourseNum = classItem["CourseNum"].ToString()
                 });
             }
 
@@ -171,14 +171,12 @@ namespace CoursePlayer
             if (CA == "0")
             {
                 initComboBoxYear();
-                comboBoxYear.Text.ToString();
                 getCategory();
                 getCurriculum();
             }
             else if (CA == "1")
             {
                 initComboBoxYear();
-                comboBoxYear.Text.ToString();
                 getCategory();
                 getActivity();
             }
@@ -197,180 +195,180 @@ namespace CoursePlayer
             treeViewLectureHall.Nodes.Clear();
             treeViewLectureHall.ShowNodeToolTips = true;
 
-            string item2 = comboBoxClass.SelectedValue.ToString();
-            string item3 = comboBoxClass.Text.ToString();
+            string courseId = comboBoxClass.SelectedValue.ToString();
+            string courseName = comboBoxClass.Text.ToString();
             if (comboBoxPartition.DataSource != null)
             {
-                string at = comboBoxPartition.SelectedValue.ToString();
-                string text2 = "";
-                string text3 = "";
-                string a = "";
-                bool flag6 = true;
+                string typeId = comboBoxPartition.SelectedValue.ToString();
+                string dateFrom = "";
+                string dateTo = "";
+                string year = "";
+                bool noCourses = true;
 
 
                 if (comboBoxYear.Text != GlobalResource.GetString("日期不挂钩"))
                 {
-                    a = comboBoxYear.Text.ToString();
+                    year = comboBoxYear.Text.ToString();
                     for (int k = 1; k <= 12; k++)
                     {
-                        DateTime dt = new DateTime(Convert.ToInt32(a), k, 1);
+                        DateTime dt = new DateTime(Convert.ToInt32(year), k, 1);
                         DateTime endDt = dt.AddMonths(1).AddDays(-1);
-                        text2 = dt.ToString("yyyy-MM-dd");
-                        text3 = endDt.ToString("yyyy-MM-dd");
-                        JObject jobject3 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", item2, text2, text3, "2", "-1", "", at)));
+                        dateFrom = dt.ToString("yyyy-MM-dd");
+                        dateTo = endDt.ToString("yyyy-MM-dd");
+                        JObject calendars = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", courseId, dateFrom, dateTo, "2", "-1", "", typeId)));
 
-                        if (jobject3["data"].Count() > 0)
+                        if (calendars["data"].Count() > 0)
                         {
-                            flag6 = false;
-                            string text = a + string.Format("-{0:D2}", k);
-                            TreeNode treeNode = new TreeNode(text);
-                            treeNode.Tag = "category";
-                            treeNode.ImageIndex = 1;
-                            treeNode.SelectedImageIndex = 1;
-                            treeNode.ToolTipText = text;
-                            treeViewLectureHall.Nodes.Add(treeNode);
-                            for (int i = 0; i < jobject3["data"].Count(); i++)
+                            noCourses = false;
+                            string month = year + string.Format("-{0:D2}", k);
+                            TreeNode monthNode = new TreeNode(month);
+                            monthNode.Tag = "category";
+                            monthNode.ImageIndex = 1;
+                            monthNode.SelectedImageIndex = 1;
+                            monthNode.ToolTipText = month;
+                            treeViewLectureHall.Nodes.Add(monthNode);
+                            for (int i = 0; i < calendars["data"].Count(); i++)
                             {
-                                JObject jobject4 = JObject.Parse(jobject3["data"][i].ToString());
-                                string text2_2 = jobject4["CalendarName"].ToString();
-                                string text3_2 = jobject4["ID"].ToString();
-                                TreeNode treeNode2 = new TreeNode(text2_2);
-                                treeNode2.Tag = "category";
-                                treeNode2.ImageIndex = 2;
-                                treeNode2.SelectedImageIndex = 2;
-                                treeNode2.ToolTipText = text2_2;
-                                treeNode.Nodes.Add(treeNode2);
+                                JObject calendar = JObject.Parse(calendars["data"][i].ToString());
+                                string calendarName = calendar["CalendarName"].ToString();
+                                string calendarId = calendar["ID"].ToString();
+                                TreeNode calendarNode = new TreeNode(calendarName);
+                                calendarNode.Tag = "category";
+                                calendarNode.ImageIndex = 2;
+                                calendarNode.SelectedImageIndex = 2;
+                                calendarNode.ToolTipText = calendarName;
+                                monthNode.Nodes.Add(calendarNode);
 
-                                TreeNode treeNode3 = null;
-                                string uRI12 = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + item2 + "&calendarID=" + text3_2;
-                                JObject jobject5 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(uRI12));
-                                for (int j = 0; j < jobject5["data"].Count(); j++)
+                                TreeNode fileNode = null;
+                                string filesUrl = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + courseId + "&calendarID=" + calendarId;
+                                JObject files = JObject.Parse(ToolFunctions.CreateGetHttpResponse(filesUrl));
+                                for (int j = 0; j < files["data"].Count(); j++)
                                 {
-                                    JObject jobject6 = JObject.Parse(jobject5["data"][j].ToString());
-                                    string text4 = jobject6["FileName"].ToString();
-                                    string text5 = jobject6["Path"].ToString();
-                                    string text6 = jobject6["Type"].ToString();
-                                    treeNode3 = new TreeNode(text4);
+                                    JObject file = JObject.Parse(files["data"][j].ToString());
+                                    string fileName = file["FileName"].ToString();
+                                    string filePath = file["Path"].ToString();
+                                    string fileType = file["Type"].ToString();
+                                    fileNode = new TreeNode(fileName);
                                     CoursewareNodeData tag = new CoursewareNodeData
                                     {
-                                        File = text5,
-                                        Type = text6,
+                                        File = filePath,
+                                        Type = fileType,
                                         PicListFiles = ""
                                     };
-                                    treeNode3.Tag = tag;
-                                    if (text6 == "ChapterFile")
+                                    fileNode.Tag = tag;
+                                    if (fileType == "ChapterFile")
                                     {
-                                        string text7 = text5.Split('.')[text5.Split('.').Length - 1];
-                                        treeNode3.ImageIndex = getIconIndexByFileType(text7);
-                                        treeNode3.SelectedImageIndex = getIconIndexByFileType(text7);
+                                        string extension = filePath.Split('.')[filePath.Split('.').Length - 1];
+                                        fileNode.ImageIndex = getIconIndexByFileType(extension);
+                                        fileNode.SelectedImageIndex = getIconIndexByFileType(extension);
                                     }
                                     else
                                     {
-                                        treeNode3.ImageIndex = getIconIndexByFileType(text6);
-                                        treeNode3.SelectedImageIndex = getIconIndexByFileType(text6);
+                                        fileNode.ImageIndex = getIconIndexByFileType(fileType);
+                                        fileNode.SelectedImageIndex = getIconIndexByFileType(fileType);
                                     }
-                                    treeNode2.Nodes.Add(treeNode3);
+                                    calendarNode.Nodes.Add(fileNode);
                                 }
                             }
                         }
                     }
-                    if (flag6 == true)
+                    if (noCourses == true)
                     {
-                        TreeNode treeNode = new TreeNode(GlobalResource.GetString("没有课程"));
-                        treeNode.ImageIndex = 14;
-                        treeNode.SelectedImageIndex = 14;
-                        treeViewLectureHall.Nodes.Add(treeNode);
+                        TreeNode emptyNode = new TreeNode(GlobalResource.GetString("没有课程"));
+                        emptyNode.ImageIndex = 14;
+                        emptyNode.SelectedImageIndex = 14;
+                        treeViewLectureHall.Nodes.Add(emptyNode);
                     }
                 }
                 else
                 {
-                    text2 = "";
-                    text3 = "";
+                    dateFrom = "";
+                    dateTo = "";
 
-                    JObject jobject7 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}&fromWF=1", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", item2, text2, text3, "2", "-1", "", at)));
-                    if (jobject7["data"].Count() > 0)
+                    JObject calendars = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}&fromWF=1", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", courseId, dateFrom, dateTo, "2", "-1", "", typeId)));
+                    if (calendars["data"].Count() > 0)
                     {
-                        for (int i = 0; i < jobject7["data"].Count(); i++)
+                        for (int i = 0; i < calendars["data"].Count(); i++)
                         {
-                            JObject jobject8 = JObject.Parse(jobject7["data"][i].ToString());
-                            string text7_2 = jobject8["CalendarName"].ToString();
-                            string text8 = jobject8["ID"].ToString();
-                            TreeNode treeNode2 = new TreeNode(text7_2);
-                            treeNode2.ImageIndex = 1;
-                            treeNode2.SelectedImageIndex = 1;
-                            treeNode2.ToolTipText = text7_2;
-                            treeViewLectureHall.Nodes.Add(treeNode2);
-                            TreeNode treeNode3 = null;
-                            string uRI14 = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + item2 + "&calendarID=" + text8;
-                            JObject jobject9 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(uRI14));
-                            for (int j = 0; j < jobject9["data"].Count(); j++)
+                            JObject calendar = JObject.Parse(calendars["data"][i].ToString());
+                            string calendarName = calendar["CalendarName"].ToString();
+                            string calendarId = calendar["ID"].ToString();
+                            TreeNode calendarNode = new TreeNode(calendarName);
+                            calendarNode.ImageIndex = 1;
+                            calendarNode.SelectedImageIndex = 1;
+                            calendarNode.ToolTipText = calendarName;
+                            treeViewLectureHall.Nodes.Add(calendarNode);
+                            TreeNode fileNode = null;
+                            string filesUrl = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + courseId + "&calendarID=" + calendarId;
+                            JObject files = JObject.Parse(ToolFunctions.CreateGetHttpResponse(filesUrl));
+                            for (int j = 0; j < files["data"].Count(); j++)
                             {
-                                JObject jobject10 = JObject.Parse(jobject9["data"][j].ToString());
-                                string text9 = jobject10["FileName"].ToString();
-                                string text10 = jobject10["Path"].ToString();
-                                string text11 = jobject10["Type"].ToString();
-                                treeNode3 = new TreeNode(text9);
+                                JObject file = JObject.Parse(files["data"][j].ToString());
+                                string fileName = file["FileName"].ToString();
+                                string filePath = file["Path"].ToString();
+                                string fileType = file["Type"].ToString();
+                                fileNode = new TreeNode(fileName);
                                 CoursewareNodeData tag = new CoursewareNodeData
                                 {
-                                    File = text10,
-                                    Type = text11,
+                                    File = filePath,
+                                    Type = fileType,
                                     PicListFiles = ""
                                 };
-                                treeNode3.Tag = tag;
-                                if (ToolFunctions.IsValidJson(text10))
+                                fileNode.Tag = tag;
+                                if (ToolFunctions.IsValidJson(filePath))
                                 {
                                     List<FilePath> filePaths = JsonConvert.DeserializeObject<List<FilePath>>(tag.File);
 
-                                    string[] s = new string[filePaths.Count];
+                                    string[] paths = new string[filePaths.Count];
                                     if (filePaths.Count > 1)
                                     {
                                         for (int z = 0; z < filePaths.Count; z++)
                                         {
-                                            s[z] = filePaths[z].Path;
+                                            paths[z] = filePaths[z].Path;
                                         }
-                                        text10 = "";
-                                        text11 = "piclist";
-                                        string ff = String.Join("|", s);
+                                        filePath = "";
+                                        fileType = "piclist";
+                                        string picListFiles = String.Join("|", paths);
                                         tag = new CoursewareNodeData
                                         {
-                                            File = text10,
-                                            Type = text11,
-                                            PicListFiles = ff
+                                            File = filePath,
+                                            Type = fileType,
+                                            PicListFiles = picListFiles
                                         };
-                                        treeNode3.Tag = tag;
+                                        fileNode.Tag = tag;
                                     }
                                 }
-                                if (text11 == "ChapterFile")
+                                if (fileType == "ChapterFile")
                                 {
-                                    string text12 = text10.Split('.')[text10.Split('.').Length - 1];
-                                    treeNode3.ImageIndex = getIconIndexByFileType(text12);
-                                    treeNode3.SelectedImageIndex = getIconIndexByFileType(text12);
+                                    string extension = filePath.Split('.')[filePath.Split('.').Length - 1];
+                                    fileNode.ImageIndex = getIconIndexByFileType(extension);
+                                    fileNode.SelectedImageIndex = getIconIndexByFileType(extension);
                                 }
                                 else
                                 {
-                                    treeNode3.ImageIndex = getIconIndexByFileType(text11);
-                                    treeNode3.SelectedImageIndex = getIconIndexByFileType(text11);
+                                    fileNode.ImageIndex = getIconIndexByFileType(fileType);
+                                    fileNode.SelectedImageIndex = getIconIndexByFileType(fileType);
                                 }
-                                treeNode2.Nodes.Add(treeNode3);
+                                calendarNode.Nodes.Add(fileNode);
 
                             }
                         }
                     }
                     else
                     {
-                        TreeNode treeNode = new TreeNode(GlobalResource.GetString("没有课程"));
-                        treeNode.ImageIndex = 14;
-                        treeNode.SelectedImageIndex = 14;
-                        treeViewLectureHall.Nodes.Add(treeNode);
+                        TreeNode emptyNode = new TreeNode(GlobalResource.GetString("没有课程"));
+                        emptyNode.ImageIndex = 14;
+                        emptyNode.SelectedImageIndex = 14;
+                        treeViewLectureHall.Nodes.Add(emptyNode);
                     }
                 }
             }
             else
             {
-                TreeNode treeNode = new TreeNode(GlobalResource.GetString("没有课程"));
-                treeNode.ImageIndex = 14;
-                treeNode.SelectedImageIndex = 14;
-                treeViewLectureHall.Nodes.Add(treeNode);
+                TreeNode emptyNode = new TreeNode(GlobalResource.GetString("没有课程"));
+                emptyNode.ImageIndex = 14;
+                emptyNode.SelectedImageIndex = 14;
+                treeViewLectureHall.Nodes.Add(emptyNode);
             }
             rd.Close();
 
@@ -393,207 +391,207 @@ namespace CoursePlayer
             treeViewLectureHall.Nodes.Clear();
             treeViewLectureHall.ShowNodeToolTips = true;
 
-            string item2 = comboBoxClass.SelectedValue.ToString();
-            string item3 = comboBoxClass.Text.ToString();
+            string courseId = comboBoxClass.SelectedValue.ToString();
+            string courseName = comboBoxClass.Text.ToString();
             if (comboBoxPartition.DataSource != null)
             {
-                string item5 = comboBoxPartition.SelectedValue.ToString();
-                string text2 = "";
-                string text3 = "";
-                string text4 = "";
-                bool flag6 = true;
+                string typeId = comboBoxPartition.SelectedValue.ToString();
+                string dateFrom = "";
+                string dateTo = "";
+                string year = "";
+                bool noActivities = true;
                 if (comboBoxYear.Text != GlobalResource.GetString("日期不挂钩"))
                 {
-                    text4 = comboBoxYear.Text.ToString();
+                    year = comboBoxYear.Text.ToString();
                     for (int i = 1; i <= 12; i++)
                     {
-                        DateTime dt = new DateTime(Convert.ToInt32(text4), i, 1);
+                        DateTime dt = new DateTime(Convert.ToInt32(year), i, 1);
                         DateTime endDt = dt.AddMonths(1).AddDays(-1);
-                        text2 = dt.ToString("yyyy-MM-dd");
-                        text3 = endDt.ToString("yyyy-MM-dd");
-                        JObject jobject11 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", item2, text2, text3, "2", "-1", "ACTIVITY", item5)));
-                        if (jobject11["data"].Count() > 0)
+                        dateFrom = dt.ToString("yyyy-MM-dd");
+                        dateTo = endDt.ToString("yyyy-MM-dd");
+                        JObject calendars = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", courseId, dateFrom, dateTo, "2", "-1", "ACTIVITY", typeId)));
+                        if (calendars["data"].Count() > 0)
                         {
-                            flag6 = false;
-                            string text5 = text4 + string.Format("-{0:D2}", i);
-                            TreeNode treeNode2 = new TreeNode(text5);
-                            treeNode2.Tag = "category";
-                            treeNode2.ImageIndex = 1;
-                            treeNode2.SelectedImageIndex = 1;
-                            treeNode2.ToolTipText = text5;
-                            treeViewLectureHall.Nodes.Add(treeNode2);
-                            for (int j = 0; j < jobject11["data"].Count(); j++)
+                            noActivities = false;
+                            string month = year + string.Format("-{0:D2}", i);
+                            TreeNode monthNode = new TreeNode(month);
+                            monthNode.Tag = "category";
+                            monthNode.ImageIndex = 1;
+                            monthNode.SelectedImageIndex = 1;
+                            monthNode.ToolTipText = month;
+                            treeViewLectureHall.Nodes.Add(monthNode);
+                            for (int j = 0; j < calendars["data"].Count(); j++)
                             {
-                                JObject jobject12 = JObject.Parse(jobject11["data"][j].ToString());
-                                string text6 = jobject12["CalendarName"].ToString();
-                                string text7 = jobject12["ID"].ToString();
-                                int num2 = Convert.ToInt32(jobject12["TargetSettingNum"]);
-                                TreeNode treeNode3 = new TreeNode(text6);
-                                treeNode3.Tag = "category";
-                                treeNode3.ImageIndex = 2;
-                                treeNode3.SelectedImageIndex = 2;
-                                treeNode3.ToolTipText = text6;
-                                treeNode2.Nodes.Add(treeNode3);
-                                string text8 = GlobalResource.GetString("ADT观察记录");
-                                TreeNode treeNode4 = null;
-                                TreeNode treeNode5 = null;
-                                string uRI15 = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + item2 + "&calendarID=" + text7;
-                                JObject jobject13 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(uRI15));
-                                for (int k = 0; k < jobject13["data"].Count(); k++)
+                                JObject calendar = JObject.Parse(calendars["data"][j].ToString());
+                                string calendarName = calendar["CalendarName"].ToString();
+                                string calendarId = calendar["ID"].ToString();
+                                int targetSettingNum = Convert.ToInt32(calendar["TargetSettingNum"]);
+                                TreeNode calendarNode = new TreeNode(calendarName);
+                                calendarNode.Tag = "category";
+                                calendarNode.ImageIndex = 2;
+                                calendarNode.SelectedImageIndex = 2;
+                                calendarNode.ToolTipText = calendarName;
+                                monthNode.Nodes.Add(calendarNode);
+                                string adtRecordName = GlobalResource.GetString("ADT观察记录");
+                                TreeNode adtNode = null;
+                                TreeNode fileNode = null;
+                                string filesUrl = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + courseId + "&calendarID=" + calendarId;
+                                JObject files = JObject.Parse(ToolFunctions.CreateGetHttpResponse(filesUrl));
+                                for (int k = 0; k < files["data"].Count(); k++)
                                 {
-                                    JObject jobject14 = JObject.Parse(jobject13["data"][k].ToString());
-                                    string text9 = jobject14["FileName"].ToString();
-                                    string text10 = jobject14["Path"].ToString();
-                                    string text11 = jobject14["Type"].ToString();
-                                    treeNode5 = new TreeNode(text9);
+                                    JObject file = JObject.Parse(files["data"][k].ToString());
+                                    string fileName = file["FileName"].ToString();
+                                    string filePath = file["Path"].ToString();
+                                    string fileType = file["Type"].ToString();
+                                    fileNode = new TreeNode(fileName);
                                     CoursewareNodeData tag = new CoursewareNodeData
                                     {
-                                        File = text10,
-                                        Type = text11,
+                                        File = filePath,
+                                        Type = fileType,
                                         PicListFiles = ""
                                     };
-                                    treeNode5.Tag = tag;
-                                    if (ToolFunctions.IsValidJson(text10))
+                                    fileNode.Tag = tag;
+                                    if (ToolFunctions.IsValidJson(filePath))
                                     {
                                         List<FilePath> filePaths = JsonConvert.DeserializeObject<List<FilePath>>(tag.File);
-                                        string[] s = new string[filePaths.Count];
+                                        string[] paths = new string[filePaths.Count];
                                         if (filePaths.Count > 1)
                                         {
                                             for (int z = 0; z < filePaths.Count; z++)
                                             {
-                                                s[z] = filePaths[z].Path;
+                                                paths[z] = filePaths[z].Path;
                                             }
-                                            text10 = "";
-                                            text11 = "piclist";
-                                            string ff = String.Join("|", s);
+                                            filePath = "";
+                                            fileType = "piclist";
+                                            string picListFiles = String.Join("|", paths);
                                             tag = new CoursewareNodeData
                                             {
-                                                File = text10,
-                                                Type = text11,
-                                                PicListFiles = ff
+                                                File = filePath,
+                                                Type = fileType,
+                                                PicListFiles = picListFiles
                                             };
-                                            treeNode5.Tag = tag;
+                                            fileNode.Tag = tag;
                                         }
                                     }
-                                    if (text11 == "ChapterFile")
+                                    if (fileType == "ChapterFile")
                                     {
-                                        string text12 = text10.Split('.')[text10.Split('.').Length - 1];
-                                        treeNode5.ImageIndex = getIconIndexByFileType(text12);
-                                        treeNode5.SelectedImageIndex = getIconIndexByFileType(text12);
+                                        string extension = filePath.Split('.')[filePath.Split('.').Length - 1];
+                                        fileNode.ImageIndex = getIconIndexByFileType(extension);
+                                        fileNode.SelectedImageIndex = getIconIndexByFileType(extension);
                                     }
                                     else
                                     {
-                                        treeNode5.ImageIndex = getIconIndexByFileType(text11);
-                                        treeNode5.SelectedImageIndex = getIconIndexByFileType(text11);
+                                        fileNode.ImageIndex = getIconIndexByFileType(fileType);
+                                        fileNode.SelectedImageIndex = getIconIndexByFileType(fileType);
                                     }
-                                    treeNode3.Nodes.Add(treeNode5);
+                                    calendarNode.Nodes.Add(fileNode);
                                 }
-                                if (num2 > 0)
+                                if (targetSettingNum > 0)
                                 {
-                                    treeNode4 = new TreeNode(text8);
-                                    treeNode4.Tag = new NodeData
+                                    adtNode = new TreeNode(adtRecordName);
+                                    adtNode.Tag = new NodeData
                                     {
-                                        CourseId = item2,
-                                        CalendarId = text7,
-                                        CourseName = item3 + "-" + text6
+                                        CourseId = courseId,
+                                        CalendarId = calendarId,
+                                        CourseName = courseName + "-" + calendarName
                                     };
-                                    treeNode4.ImageIndex = 13;
-                                    treeNode4.SelectedImageIndex = 13;
-                                    treeNode3.Nodes.Add(treeNode4);
+                                    adtNode.ImageIndex = 13;
+                                    adtNode.SelectedImageIndex = 13;
+                                    calendarNode.Nodes.Add(adtNode);
                                 }
                             }
                         }
                     }
-                    if (flag6 == true)
+                    if (noActivities == true)
                     {
-                        TreeNode treeNode2 = new TreeNode(GlobalResource.GetString("没有活动"));
-                        treeNode2.ImageIndex = 14;
-                        treeNode2.SelectedImageIndex = 14;
-                        treeViewLectureHall.Nodes.Add(treeNode2);
+                        TreeNode emptyNode = new TreeNode(GlobalResource.GetString("没有活动"));
+                        emptyNode.ImageIndex = 14;
+                        emptyNode.SelectedImageIndex = 14;
+                        treeViewLectureHall.Nodes.Add(emptyNode);
                     }
                 }
                 else
                 {
-                    text2 = "";
-                    text3 = "";
-                    JObject jobject16 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}&fromWF=1", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", item2, text2, text3, "2", "-1", "ACTIVITY", item5)));
-                    if (jobject16["data"].Count() > 0)
+                    dateFrom = "";
+                    dateTo = "";
+                    JObject calendars = JObject.Parse(ToolFunctions.CreateGetHttpResponse(string.Format("{0}getCalendarByCourseID&courseID={1}&dateFrom={2}&dateTo={3}&courseMode={4}&reviewStatus={5}&type={6}&typeID={7}&fromWF=1", "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=", courseId, dateFrom, dateTo, "2", "-1", "ACTIVITY", typeId)));
+                    if (calendars["data"].Count() > 0)
                     {
-                        for (int i = 0; i < jobject16["data"].Count(); i++)
+                        for (int i = 0; i < calendars["data"].Count(); i++)
                         {
-                            JObject jobject17 = JObject.Parse(jobject16["data"][i].ToString());
-                            string text6 = jobject17["CalendarName"].ToString();
-                            string text7 = jobject17["ID"].ToString();
-                            int num2 = Convert.ToInt32(jobject17["TargetSettingNum"]);
-                            TreeNode treeNode2 = new TreeNode(text6);
-                            treeNode2.ImageIndex = 1;
-                            treeNode2.SelectedImageIndex = 1;
-                            treeNode2.ToolTipText = text6;
-                            treeViewLectureHall.Nodes.Add(treeNode2);
-                            string text8 = GlobalResource.GetString("ADT观察记录");
-                            TreeNode treeNode3 = null;
-                            TreeNode treeNode5 = null;
-                            string uRI18 = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + item2 + "&calendarID=" + text7;
-                            JObject jobject18 = JObject.Parse(ToolFunctions.CreateGetHttpResponse(uRI18));
-                            for (int j = 0; j < jobject18["data"].Count(); j++)
+                            JObject calendar = JObject.Parse(calendars["data"][i].ToString());
+                            string calendarName = calendar["CalendarName"].ToString();
+                            string calendarId = calendar["ID"].ToString();
+                            int targetSettingNum = Convert.ToInt32(calendar["TargetSettingNum"]);
+                            TreeNode calendarNode = new TreeNode(calendarName);
+                            calendarNode.ImageIndex = 1;
+                            calendarNode.SelectedImageIndex = 1;
+                            calendarNode.ToolTipText = calendarName;
+                            treeViewLectureHall.Nodes.Add(calendarNode);
+                            string adtRecordName = GlobalResource.GetString("ADT观察记录");
+                            TreeNode adtNode = null;
+                            TreeNode fileNode = null;
+                            string filesUrl = "http://www.courseplatform.example/COSCLASS/BeeClassRoom/CosClass.aspx?method=getCourseFiles&courseID=" + courseId + "&calendarID=" + calendarId;
+                            JObject files = JObject.Parse(ToolFunctions.CreateGetHttpResponse(filesUrl));
+                            for (int j = 0; j < files["data"].Count(); j++)
                             {
-                                JObject jobject19 = JObject.Parse(jobject18["data"][j].ToString());
-                                string text11 = jobject19["FileName"].ToString();
-                                string text12 = jobject19["Path"].ToString();
-                                string text13 = jobject19["Type"].ToString();
-                                treeNode5 = new TreeNode(text11);
+                                JObject file = JObject.Parse(files["data"][j].ToString());
+                                string fileName = file["FileName"].ToString();
+                                string filePath = file["Path"].ToString();
+                                string fileType = file["Type"].ToString();
+                                fileNode = new TreeNode(fileName);
                                 CoursewareNodeData tag = new CoursewareNodeData
                                 {
-                                    File = text12,
-                                    Type = text13,
+                                    File = filePath,
+                                    Type = fileType,
                                     PicListFiles = ""
                                 };
-                                treeNode5.Tag = tag;
-                                if (text13 == "ChapterFile")
+                                fileNode.Tag = tag;
+                                if (fileType == "ChapterFile")
                                 {
-                                    string text14 = text12.Split('.')[text12.Split('.').Length - 1];
-                                    treeNode5.ImageIndex = getIconIndexByFileType(text14);
-                                    treeNode5.SelectedImageIndex = getIconIndexByFileType(text14);
+                                    string extension = filePath.Split('.')[filePath.Split('.').Length - 1];
+                                    fileNode.ImageIndex = getIconIndexByFileType(extension);
+                                    fileNode.SelectedImageIndex = getIconIndexByFileType(extension);
                                 }
                                 else
                                 {
-                                    treeNode5.ImageIndex = getIconIndexByFileType(text13);
-                                    treeNode5.SelectedImageIndex = getIconIndexByFileType(text13);
+                                    fileNode.ImageIndex = getIconIndexByFileType(fileType);
+                                    fileNode.SelectedImageIndex = getIconIndexByFileType(fileType);
                                 }
-                                treeNode2.Nodes.Add(treeNode5);
+                                calendarNode.Nodes.Add(fileNode);
                             }
-                            if (num2 > 0)
+                            if (targetSettingNum > 0)
                             {
-                                treeNode3 = new TreeNode(text8);
-                                treeNode3.Tag = new NodeData
+                                adtNode = new TreeNode(adtRecordName);
+                                adtNode.Tag = new NodeData
                                 {
-                                    CourseId = item2,
-                                    CalendarId = text7,
-                                    CourseName = item3 + "-" + text6
+                                    CourseId = courseId,
+                                    CalendarId = calendarId,
+                                    CourseName = courseName + "-" + calendarName
                                 };
-                                treeNode3.ImageIndex = 13;
-                                treeNode3.SelectedImageIndex = 13;
-                                treeNode2.Nodes.Add(treeNode3);
+                                adtNode.ImageIndex = 13;
+                                adtNode.SelectedImageIndex = 13;
+                                calendarNode.Nodes.Add(adtNode);
                             }
 
                         }
                     }
                     else
                     {
-                        TreeNode treeNode2 = new TreeNode(GlobalResource.GetString("没有活动"));
-                        treeNode2.ImageIndex = 14;
-                        treeNode2.SelectedImageIndex = 14;
-                        treeViewLectureHall.Nodes.Add(treeNode2);
+                        TreeNode emptyNode = new TreeNode(GlobalResource.GetString("没有活动"));
+                        emptyNode.ImageIndex = 14;
+                        emptyNode.SelectedImageIndex = 14;
+                        treeViewLectureHall.Nodes.Add(emptyNode);
                     }
 
                 }
             }
             else
             {
-                TreeNode treeNode2 = new TreeNode(GlobalResource.GetString("没有活动"));
-                treeNode2.ImageIndex = 14;
-                treeNode2.SelectedImageIndex = 14;
-                treeViewLectureHall.Nodes.Add(treeNode2);
+                TreeNode emptyNode = new TreeNode(GlobalResource.GetString("没有活动"));
+                emptyNode.ImageIndex = 14;
+                emptyNode.SelectedImageIndex = 14;
+                treeViewLectureHall.Nodes.Add(emptyNode);
             }
             rd.Close();
 
@@ -710,7 +708,6 @@ namespace CoursePlayer
             InitializeDesktop(false, false, false, false, false, false);
             if (CA == "0")
             {
-                comboBoxYear.Text.ToString();
                 getCategory();
                 getCurriculum();
             }
@@ -732,10 +729,10 @@ namespace CoursePlayer
             {
                 CourseNum = selectedItem.CourseNum;
 
-                string uRI10 = "https://schoolapi.courseplatform.example/train-web-api/QRCodeMessage/getQRURL?courseID=" + selectedItem.ID;
-                JObject jobject = JObject.Parse(ToolFunctions.CreateGetHttpResponse(uRI10));
+                string qrUrlAddress = "https://schoolapi.courseplatform.example/train-web-api/QRCodeMessage/getQRURL?courseID=" + selectedItem.ID;
+                JObject qrUrlResponse = JObject.Parse(ToolFunctions.CreateGetHttpResponse(qrUrlAddress));
 
-                linkURL = jobject["url"].ToString();
+                linkURL = qrUrlResponse["url"].ToString();
 
             }
 
