@@ -23,7 +23,7 @@ namespace CoursePlayer
     {
         #region 课程加载和显示
 
-        // 修改 miDownloadFolder 为了文件夹下所有文件服务器的文件
+        // 下载课程或目录下的所有课件
         private void miDownloadFolder_Click(object sender, EventArgs e)
         {
             TreeNode selectedNode = treeViewCourses.SelectedNode;
@@ -227,7 +227,7 @@ namespace CoursePlayer
                         Task.Run(() =>
                         {
                             Thread.Yield();
-                            client.DownloadFileAsync(new Uri(url), localFilePath, (object)this_tn);
+                            client.DownloadFileAsync(new Uri(url), localFilePath, this_tn);
                         });
                     }
                     catch (System.Exception ex)
@@ -245,9 +245,9 @@ namespace CoursePlayer
 
         private void miDownloadFile_Click(object sender, EventArgs e)
         {
-            TreeNode tn = treeViewCourses.SelectedNode as TreeNode;
+            TreeNode tn = treeViewCourses.SelectedNode;
             CoursewareNodeData nd = tn.Tag as CoursewareNodeData;
-            string File = Convert.ToString(nd.File);
+            string courseFile = nd.File;
             if (lblProgress.Text.IndexOf(GlobalResource.GetString("下载进度")) != -1 || lblProgress.Text.IndexOf(GlobalResource.GetString("正在下载...")) != -1)
             {
                 MessageBox.Show(GlobalResource.GetString("请等待文件下载完成后再操作！"), GlobalResource.GetString("提示"));
@@ -263,7 +263,7 @@ namespace CoursePlayer
             List<String> Urls = new List<string>();
             if (nd.Type != "piclist")
             {
-                string url = "http://course-files.example/Courses/" + File;
+                string url = "http://course-files.example/Courses/" + courseFile;
                 Urls.Add(url);
 
                 // 加密后的课件文件将被保存到临时目录
@@ -307,7 +307,7 @@ namespace CoursePlayer
             else
             {
                 string[] files = nd.PicListFiles.Split(new char[] { '|' });
-                string urlBase = "http://course-files.example/Courses/" + File;
+                string urlBase = "http://course-files.example/Courses/" + courseFile;
                 foreach (string fn in files)
                 {
                     Urls.Add(urlBase + "/" + fn);
@@ -332,15 +332,15 @@ namespace CoursePlayer
             string localFolder = "";
             if (nd.Type != "piclist")
             {
-                localFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + File);
+                localFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + courseFile);
             }
             else
             {
-                localFolder = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + File;
+                localFolder = System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + courseFile;
             }
-            if (!IsUnderCoursesFolder(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + File))
+            if (!IsUnderCoursesFolder(System.IO.Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + courseFile))
             {
-                MessageBox.Show(GlobalResource.GetString("下载文件时出错：") + File);
+                MessageBox.Show(GlobalResource.GetString("下载文件时出错：") + courseFile);
                 return;
             }
             if (!Directory.Exists(localFolder))
@@ -369,7 +369,7 @@ namespace CoursePlayer
                 {
                     Task.Run(() =>
                     {
-                        client.DownloadFileAsync(new Uri(url), path, (object)tn);
+                        client.DownloadFileAsync(new Uri(url), path, tn);
                     });
                 }
                 catch (System.Exception ex)
@@ -381,7 +381,7 @@ namespace CoursePlayer
 
         private void miOfficialPage_Click(object sender, EventArgs e)
         {
-            CourseNodeData nd = (treeViewCourses.SelectedNode as TreeNode).Tag as CourseNodeData;
+            CourseNodeData nd = treeViewCourses.SelectedNode.Tag as CourseNodeData;
             string officialPage = nd.OfficialPage;
 
             ShowPageInRequiredWebBrowser(officialPage);
@@ -389,7 +389,7 @@ namespace CoursePlayer
 
         private void miTeacherPage_Click(object sender, EventArgs e)
         {
-            CourseNodeData nd = (treeViewCourses.SelectedNode as TreeNode).Tag as CourseNodeData;
+            CourseNodeData nd = treeViewCourses.SelectedNode.Tag as CourseNodeData;
             string teacherPage = nd.TeacherPage;
 
             ShowPageInRequiredWebBrowser(teacherPage);
@@ -463,7 +463,7 @@ namespace CoursePlayer
             return System.IO.Path.Combine(tempFolder, md5OfFileName + "_decrypt" + ext);
         }
 
-        private String GetTempFileFullPath1(string fileName)
+        private String GetTempFileFullPathInTempVariable(string fileName)
         {
             fileName = fileName.Replace('/', System.IO.Path.DirectorySeparatorChar);
             string md5OfFileName = ToolFunctions.CalculateMD5(fileName);
@@ -476,7 +476,7 @@ namespace CoursePlayer
             return tempFolder + "\\" + md5OfFileName + "_decrypt" + ext;
         }
 
-        private String GetTempFileFullPath2(string fileName)
+        private String GetTempFileFullPathInWindowsTemp(string fileName)
         {
             fileName = fileName.Replace('/', System.IO.Path.DirectorySeparatorChar);
             string md5OfFileName = ToolFunctions.CalculateMD5(fileName);
@@ -750,7 +750,6 @@ namespace CoursePlayer
                     string version_local = "";
                     foreach (KeyValuePair<string, JToken> keyValue in JObject.Parse(jsonData_local))
                     {
-                        string keyData = keyValue.Key;
                         version_local = keyValue.Value["version"].Value<string>();
                     }
 

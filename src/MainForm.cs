@@ -173,8 +173,8 @@ namespace CoursePlayer
                 MessageBox.Show(realmsg);
             }           
 
-            string md0Value = EncryptStringHelper.Encrypt("CoursePlayer", "<TEMP_FOLDER_KEY>");
-            AppTempFolder = Path.Combine(Path.GetTempPath(), md0Value);
+            string tempFolderName = EncryptStringHelper.Encrypt("CoursePlayer", "<TEMP_FOLDER_KEY>");
+            AppTempFolder = Path.Combine(Path.GetTempPath(), tempFolderName);
             string installFolderCourses = Path.Combine(installerPath, "Courses");
             string installFolderDefinition = Path.Combine(installerPath, "Courses_Series_Definition");
             try
@@ -311,8 +311,8 @@ namespace CoursePlayer
             {
                 CheckCurriculumNewVersion();
                 bool needUpdate = false;
-                bool isSeniorVersionValid = false;
-                CheckPlatformNewVersion(out needUpdate, isSeniorVersionValid);
+                bool checkVersion3rdBit = false;
+                CheckPlatformNewVersion(out needUpdate, checkVersion3rdBit);
             }
 
             ToolFunctions.DeleteFilesWithWildCards(AppTempFolder, "*_decrypt*");
@@ -334,15 +334,15 @@ namespace CoursePlayer
                 {
                     e.Cancel = true;
 
-                    CloseOptionForm loginFrm = new CloseOptionForm();
-                    loginFrm.StartPosition = FormStartPosition.CenterScreen;
-                    loginFrm.ShowDialog();
+                    CloseOptionForm closeOptionFrm = new CloseOptionForm();
+                    closeOptionFrm.StartPosition = FormStartPosition.CenterScreen;
+                    closeOptionFrm.ShowDialog();
 
-                    if (loginFrm.bCancel)
+                    if (closeOptionFrm.bCancel)
                     {
                         return;
                     }
-                    if (loginFrm.bMinimumToTray)
+                    if (closeOptionFrm.bMinimumToTray)
                     {
                         this.WindowState = FormWindowState.Minimized;
                         this.Hide();
@@ -429,7 +429,7 @@ namespace CoursePlayer
         private void axWindowsMediaPlayer1_MediaError(object sender, AxWMPLib._WMPOCXEvents_MediaErrorEvent e)
         {
             MessageBox.Show(GlobalResource.GetString("无法播放媒体文件！文件可能已损坏，请点击鼠标右键重新下载。"), GlobalResource.GetString("提示"));
-            TreeNode theNode = this.treeViewCourses.SelectedNode as TreeNode;
+            TreeNode theNode = this.treeViewCourses.SelectedNode;
 
             CoursewareNodeData thetag = theNode.Tag as CoursewareNodeData;
             string serverFileToDownload = Path.GetDirectoryName(System.AppDomain.CurrentDomain.BaseDirectory) + "/Courses/" + thetag.File;
@@ -489,7 +489,6 @@ namespace CoursePlayer
 
         private void toolStripBtnNewWindow_Click(object sender, EventArgs e)
         {
-            ChromiumWebBrowser browser = (ChromiumWebBrowser)this.webBrowser1.Controls[0];
             try
             {
                 ToolFunctions.OpenInSystemBrowser(currentUrl);
@@ -595,8 +594,7 @@ namespace CoursePlayer
                         try
                         {
                             ChromiumWebBrowser chromeBrowser = (ChromiumWebBrowser)this.webBrowser1.Controls[0];
-                            string urlToOpen = url;
-                            chromeBrowser.Load(urlToOpen);
+                            chromeBrowser.Load(url);
 
                             LoadingProgress loadFrm = new LoadingProgress();
                             loadFrm.StartPosition = FormStartPosition.Manual;
