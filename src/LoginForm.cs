@@ -127,12 +127,12 @@ namespace CoursePlayer
                 this.rbEnglish.Checked = true;
             }
 
-            string cmsMethod = GlobalResource.GetVerificationMethod();
-            if (cmsMethod == "cms")
+            string verificationMethod = GlobalResource.GetVerificationMethod();
+            if (verificationMethod == "cms")
             {
                 this.rbCMS.Checked = true;
             }
-            else if (cmsMethod == "velravo")
+            else if (verificationMethod == "velravo")
             {
                 this.rbVelravo.Checked = true;
             }
@@ -182,7 +182,6 @@ namespace CoursePlayer
             oneVersion = sTime[0];
             twoVersion = sTime[1];
             threeVersion = sTime[2];
-            string strFullPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
 
             this.Text += " " + oneVersion + "." + twoVersion + "." + threeVersion;
 
@@ -502,10 +501,10 @@ namespace CoursePlayer
                     sUrlHead = "http://203.0.113.20:9099/CosClass.aspx?method=loginJP";
                 }
 
-                string sUrlHead1 = sUrlHead + "&cosNum=" + strCosNum;
-                string sUrl = sUrlHead + "&email=" + Uri.EscapeDataString(strUserName) + "&passWord=" + ToolFunctions.CalculateMD5(strPassword) + "&cosNum=" + strCosNum;
+                string sUrl = sUrlHead + "&cosNum=" + strCosNum;
+                string sParam = sUrlHead + "&email=" + Uri.EscapeDataString(strUserName) + "&passWord=" + ToolFunctions.CalculateMD5(strPassword) + "&cosNum=" + strCosNum;
 
-                string returnedString = HttpPost(sUrlHead1, sUrl);
+                string returnedString = HttpPost(sUrl, sParam);
                 JObject json = JObject.Parse(returnedString);
                 string stat = json["ret"].ToString();
 
@@ -582,7 +581,7 @@ namespace CoursePlayer
         {
             // 设置语言
             string lang = "";
-            string cmsMethod = "";
+            string verificationMethod = "";
 
             if (rbEnglish.Checked)
             {
@@ -599,15 +598,15 @@ namespace CoursePlayer
 
             if (rbCMS.Checked)
             {
-                cmsMethod = "cms";
+                verificationMethod = "cms";
             }
             else if (rbVelravo.Checked)
             {
-                cmsMethod = "velravo";
+                verificationMethod = "velravo";
             }
             else
             {
-                cmsMethod = "cos";
+                verificationMethod = "cos";
             }
 
             try
@@ -653,7 +652,7 @@ namespace CoursePlayer
                 if (!File.Exists(configFile))
                 {
                     // 创建新的XML文件
-                    XDocument newDoc = new XDocument(new XElement("LangSettings", new XElement("CurrentLanguage", lang), new XElement("Verification", cmsMethod)));
+                    XDocument newDoc = new XDocument(new XElement("LangSettings", new XElement("CurrentLanguage", lang), new XElement("Verification", verificationMethod)));
                     newDoc.Save(configFile);
                 }
                 else
@@ -676,11 +675,11 @@ namespace CoursePlayer
                     XElement verificationElement = doc.Root.Element("Verification");
                     if (verificationElement != null)
                     {
-                        verificationElement.Value = cmsMethod;
+                        verificationElement.Value = verificationMethod;
                     }
                     else
                     {
-                        doc.Root.Add(new XElement("Verification", cmsMethod));
+                        doc.Root.Add(new XElement("Verification", verificationMethod));
                     }
 
                     doc.Save(configFile);
