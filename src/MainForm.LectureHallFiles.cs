@@ -371,18 +371,18 @@ namespace CoursePlayer
             InitializeDesktop();
             if (data.Type != "piclist") //不属图集类型 
             {
-                string remoteMd5Path = data.File;
+                string remoteFilePath = data.File;
                 if (selectedNode.SelectedImageIndex == 6)
                 {
                     string pattern = @"(http[s]?://[^\s\""]+)";
                     Match matches = Regex.Match(data.File, pattern);
                     if (matches.Success)
                     {
-                        remoteMd5Path = matches.Value;
+                        remoteFilePath = matches.Value;
                     }
                 }
-                string localMd5Path = ToolFunctions.CalculateMD5(remoteMd5Path);
-                string localTempFilePath = Path.Combine(MainForm.MyNormeroCourseFolder, localMd5Path + (selectedNode.ImageIndex == 3 ? ".mp4" : ".tmp"));
+                string md5 = ToolFunctions.CalculateMD5(remoteFilePath);
+                string localTempFilePath = Path.Combine(MainForm.MyNormeroCourseFolder, md5 + (selectedNode.ImageIndex == 3 ? ".mp4" : ".tmp"));
                 if (File.Exists(localTempFilePath))
                 {
                     try
@@ -414,7 +414,7 @@ namespace CoursePlayer
                 
                 try
                 {
-                    webClientDownloadFileAsync(remoteMd5Path, localTempFilePath);
+                    webClientDownloadFileAsync(remoteFilePath, localTempFilePath);
                 }
                 catch (Exception ex)
                 {
@@ -453,8 +453,8 @@ namespace CoursePlayer
                         };
                         var remoteFilePath = itemArray[i].FilePath;
 
-                        var localMd5Path = ToolFunctions.CalculateMD5(remoteFilePath);
-                        var localTempFilePath = Path.Combine(MainForm.MyNormeroCourseFolder, localMd5Path + ".tmp");
+                        var md5 = ToolFunctions.CalculateMD5(remoteFilePath);
+                        var localTempFilePath = Path.Combine(MainForm.MyNormeroCourseFolder, md5 + ".tmp");
                         if (File.Exists(localTempFilePath))
                         {
                             File.Delete(localTempFilePath);

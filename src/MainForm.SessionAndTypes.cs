@@ -37,9 +37,9 @@ namespace CoursePlayer
         public static string CurriculumName = "";  //课程单元名称
         public static string AppTempFolder = "";  //儲存課程包縮圖與下載檔案用的臨時資料夾
         public static string MyNormeroCourseFolder = ""; // 课程包数据文件夹路径
-        public static string CA = "1"; // 是否为第三方应用启动
+        public static string CA = "1"; // 讲堂显示课程（"0"）或活动（"1"）
 
-        // 如果是第三方应用启动则会获得课程编号
+        // 所选课堂的课堂编码，在课堂信息中显示
         public static string CourseNum = "";
 
         public static string QrCode = "";
